@@ -1,0 +1,43 @@
+using System;
+
+namespace Models
+{
+    /// <summary>
+    /// 地图展示查询条件
+    /// </summary>
+    public class MapShowSearchModel
+    {
+        /// <summary>
+        /// 开始时间
+        /// </summary>
+        public DateTime StartTime { get; set; }
+        /// <summary>
+        /// 结束时间
+        /// </summary>
+        public DateTime EndTime { get; set; }
+        /// <summary>
+        /// 线路ID
+        /// </summary>
+        public int Line_ID { get; set; }
+
+        /// <summary>
+        /// 线路名称
+        /// </summary>
+        public string Line_Name { get; set; }
+
+        /// <summary>
+        /// 地点名称
+        /// </summary>
+        public string Place_Name { get; set; }
+
+        /// <summary>
+        /// 地图ID
+        /// </summary>
+        public int Map_ID { get; set; }
+
+        /// <summary>
+        /// 地图名称
+        /// </summary>
+        public string Map_Name { get; set; }
+    }
+}
