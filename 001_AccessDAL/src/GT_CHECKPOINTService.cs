@@ -67,7 +67,7 @@ namespace AccessDAL
             // The count runs through GetCount with the unaliased condition, so whereCondition2 has
             // to select the same rows as whereCondition or the page count will not match the
             // pages.
-            recordCount = GetCount(whereCondition2);
+            recordCount = GetCount(whereCondition2, "");
             List<View_GT_CHECKPOINT> list;
             string strSQL = "";
 

@@ -62,7 +62,7 @@ namespace AccessDAL
             if (fields == "") { fields = "*"; }
             // The count uses the unaliased whereCondition2 on the device table, which must select
             // the same rows as whereCondition for the page count to match.
-            recordCount = GetCount(whereCondition2);
+            recordCount = GetCount(whereCondition2, "");
             List<View_GT_DEVICE> list;
             string strSQL = "";
 

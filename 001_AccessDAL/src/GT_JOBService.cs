@@ -40,7 +40,7 @@ namespace AccessDAL
             if (fields == "") { fields = "*"; }
             // The count runs on the job table with the unaliased condition; it must select the
             // same rows as whereCondition.
-            recordCount = GetCount(whereCondition2);
+            recordCount = GetCount(whereCondition2, "");
             List<View_GT_JOB> list;
             string strSQL = "";
 

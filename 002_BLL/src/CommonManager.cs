@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using IDAL;
 using Models;
-using GALVONIX.Utility;
 using DALFactory;
 using IBLL;
 

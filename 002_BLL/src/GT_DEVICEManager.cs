@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GALVONIX.Utility;
 using Models;
 using IDAL;
 using IBLL;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GALVONIX.Utility;
 using Models;
 using IDAL;
 using IBLL;

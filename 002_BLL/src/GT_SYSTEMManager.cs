@@ -1,4 +1,3 @@
-using GALVONIX.Utility;
 using Models;
 using IDAL;
 using IBLL;

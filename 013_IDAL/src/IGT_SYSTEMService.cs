@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using Models;
+
+namespace IDAL
+{
+    /// <summary>
+    /// Data access for GT_SYSTEM: the common members plus those its manager calls.
+    /// </summary>
+    public interface IGT_SYSTEMService : ICommonService<GT_SYSTEM>
+    {
+    }
+}
