@@ -108,6 +108,21 @@ namespace SQLServerDAL
             }
             return list;
         }
+        /// <summary>
+        /// 查询，条件中的值以参数传入
+        /// </summary>
+        protected List<T> Select(string fields, string whereCondition, string orderCondition, params SqlParameter[] values)
+        {
+            string sql = "SELECT " + fields + " FROM [" + typeof(T).Name + "] WHERE " + whereCondition + " ORDER BY " + orderCondition;
+            SqlCommand cmd = helper.Conn.CreateCommand();
+            cmd.CommandText = sql;
+            cmd.CommandTimeout = 60;
+            cmd.Parameters.AddRange(values);
+            using (SqlDataReader reader = cmd.ExecuteReader(CommandBehavior.CloseConnection))
+            {
+                return ReaderToObjects<T>(reader);
+            }
+        }
         protected virtual List<T> SelectByPage(string fields, string whereCondition, string orderCondition, int pageIndex, int pageSize, out int recordCount)
         {
             if (fields == "") { fields = "*"; }
@@ -397,7 +412,7 @@ namespace SQLServerDAL
                 helper.ExcuteCommand(sql);
                 sql = "UPDATE GT_CLASS SET CLASS_NAME='" + MultiLanguage.GetText("DBCLASS3") + "' WHERE CLASS_NAME='晚班'";
                 helper.ExcuteCommand(sql);
-                sql = "UPDATE GT_DEPARTMENT SET DEPARTMENT_NAME='" + MultiLanguage.GetText("DBDEPARTMENT1") + "' WHERE DEPARTMENT_NUMBER='默认公司'";
+                sql = "UPDATE GT_DEPARTMENT SET DEPARTMENT_NAME='" + MultiLanguage.GetText("DBDEPARTMENT1") + "' WHERE DEPARTMENT_NUMBER='01'";
                 helper.ExcuteCommand(sql);
                 sql = "UPDATE GT_EXCELTABLE SET ColumnName='" + MultiLanguage.GetText("DBEXCEL1") + "' WHERE ColumnName='设备名称'";
                 helper.ExcuteCommand(sql);

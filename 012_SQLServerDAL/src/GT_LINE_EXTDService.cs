@@ -69,7 +69,11 @@ namespace SQLServerDAL
 
         public int DeleteByPlaceID(object id)
         {
-            return 1;
+            if (id == null || System.Convert.ToString(id) == "")
+            {
+                id = -1;
+            }
+            return helper.ExcuteCommand("DELETE FROM [GT_LINE_EXTD] WHERE [Place_ID]=@id", new SqlParameter("@id", System.Convert.ToInt64(id)));
         }
 
     }

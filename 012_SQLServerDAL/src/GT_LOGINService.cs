@@ -88,7 +88,7 @@ namespace SQLServerDAL
         public View_GT_LOGIN Login(string username, string password)
         {
             string fields = "TOP 1 l.id,l.Login_Name,l.Login_Password,l.Other_ID,l.DepartMent_Number,l.Login_State,d.DepartMent_Name,l.Role_ID,r.Role_Name,r.Role_Page";
-            string whereCondition = string.Format("Login_Name='{0}' and Login_Password='{1}'", SqlValue.Escape(username), SqlValue.Escape(password));
+            string whereCondition = string.Format("Login_Name='{0}' and Login_Password='{1}'", SqlText.Escape(username), SqlText.Escape(password));
             string orderCondition = "";
             return SelectView(fields, whereCondition, orderCondition).FirstOrDefault();
         }
@@ -103,8 +103,8 @@ namespace SQLServerDAL
         public List<View_GT_LOGIN> GetViewListByDeptAndPage(string departMent_Number, int pageIndex, int pageSize, out int recordCount)
         {
             string fields = "l.id,l.Login_Name,l.Login_Password,l.Other_ID,l.DepartMent_Number,l.Login_State,d.DepartMent_Name,l.Role_ID,r.Role_Name,r.Role_Page";
-            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, SqlValue.Escape(departMent_Number));
-            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, SqlValue.Escape(departMent_Number));
+            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, SqlText.Escape(departMent_Number));
+            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, SqlText.Escape(departMent_Number));
             string orderCondition = "l.DepartMent_Number,l.id";
             return SelectViewByPage(fields, whereCondition, whereCondition2, orderCondition, pageIndex, pageSize, out recordCount);
         }
@@ -121,8 +121,8 @@ namespace SQLServerDAL
         public List<View_GT_LOGIN> GetViewListByDeptAndPage(string login_Name, int role_ID, string departMent_Number, int pageIndex, int pageSize, out int recordCount)
         {
             string fields = "l.id,l.Login_Name,l.Login_Password,l.Other_ID,l.DepartMent_Number,l.Login_State,d.DepartMent_Name,l.Role_ID,r.Role_Name,r.Role_Page";
-            string whereCondition = string.Format("(substring(l.DepartMent_Number,1,{0})='{1}' and l.Role_ID<>1 and l.Role_ID<>{2}) or l.Login_Name='{3}'", departMent_Number.Length, SqlValue.Escape(departMent_Number), role_ID, SqlValue.Escape(login_Name));
-            string whereCondition2 = string.Format("(substring(DepartMent_Number,1,{0})='{1}' and Role_ID<>1 and Role_ID<>{2}) or Login_Name='{3}'", departMent_Number.Length, SqlValue.Escape(departMent_Number), role_ID, SqlValue.Escape(login_Name));
+            string whereCondition = string.Format("(substring(l.DepartMent_Number,1,{0})='{1}' and l.Role_ID<>1 and l.Role_ID<>{2}) or l.Login_Name='{3}'", departMent_Number.Length, SqlText.Escape(departMent_Number), role_ID, SqlText.Escape(login_Name));
+            string whereCondition2 = string.Format("(substring(DepartMent_Number,1,{0})='{1}' and Role_ID<>1 and Role_ID<>{2}) or Login_Name='{3}'", departMent_Number.Length, SqlText.Escape(departMent_Number), role_ID, SqlText.Escape(login_Name));
             string orderCondition = "l.DepartMent_Number,l.id";
             return SelectViewByPage(fields, whereCondition, whereCondition2, orderCondition, pageIndex, pageSize, out recordCount);
         }

@@ -21,7 +21,7 @@ namespace SQLServerDAL
         public GT_MAP GetMap(string dept, string name)
         {
             string fields = "TOP 1 *";
-            string whereCondition = string.Format("DepartMent_Number='{0}' AND Map_Name='{1}'", SqlValue.Escape(dept), SqlValue.Escape(name));
+            string whereCondition = string.Format("DepartMent_Number='{0}' AND Map_Name='{1}'", SqlText.Escape(dept), SqlText.Escape(name));
             string orderCondition = "id";
             return Select(fields, whereCondition, orderCondition).FirstOrDefault();
         }
@@ -32,7 +32,7 @@ namespace SQLServerDAL
         /// <returns></returns>
         public object UploadMap(GT_MAP item)
         {
-            string sql = string.Format("select count(*) from [GT_MAP] where DepartMent_Number='{0}' and Map_Name='{1}'", SqlValue.Escape(item.DepartMent_Number), SqlValue.Escape(item.Map_Name));
+            string sql = string.Format("select count(*) from [GT_MAP] where DepartMent_Number='{0}' and Map_Name='{1}'", SqlText.Escape(item.DepartMent_Number), SqlText.Escape(item.Map_Name));
             int count = Convert.ToInt32(helper.ExcuteScalar(sql));
             if (count == 0)
             {
@@ -54,7 +54,7 @@ namespace SQLServerDAL
                     new SqlParameter("@name",item.Map_Name)
                 };
                 helper.ExcuteCommand(sql, ps);
-                sql = string.Format("select top 1 id from [GT_MAP] where DepartMent_Number='{0}' and Map_Name='{1}'", SqlValue.Escape(item.DepartMent_Number), SqlValue.Escape(item.Map_Name));
+                sql = string.Format("select top 1 id from [GT_MAP] where DepartMent_Number='{0}' and Map_Name='{1}'", SqlText.Escape(item.DepartMent_Number), SqlText.Escape(item.Map_Name));
                 return helper.ExcuteScalar(sql);
             }
         }

@@ -20,7 +20,7 @@ namespace SQLServerDAL
             string flag2 = MultiLanguage.GetText("ROLESET");
             string flag3 = MultiLanguage.GetText("DOWNLOADSET");
             string fields = "text";
-            string whereCondition = "nid<>0 and text not in ('" + SqlValue.Escape(flag1) + "','" + SqlValue.Escape(flag2) + "','" + SqlValue.Escape(flag3) + "')";//不添加引导页权限
+            string whereCondition = "nid<>0 and text not in ('" + SqlText.Escape(flag1) + "','" + SqlText.Escape(flag2) + "','" + SqlText.Escape(flag3) + "')";//不添加引导页权限
             string orderCondition = "nid,sx";
             return Select(fields, whereCondition, orderCondition);
         }

@@ -66,8 +66,8 @@ namespace SQLServerDAL
         public List<View_GT_PATROL_DATA> GetViewListByDeptAndPage(string departMent_Number, PatrolDataSearchModel search, int pageIndex, int pageSize, out int recordCount)
         {
             string fields = "l.id,l.Patrol_Time,l.User_Number,l.User_Name,l.Team_Name,l.Device_Number,l.Device_Name,l.Place_Number,l.Place_Name,l.Create_Time,l.Info_ID,(select COUNT(*) from GT_PATROL_EVENT e where l.id=e.Data_ID or l.Info_ID=e.Info_ID) as Event_Count,d.DepartMent_Name,l.Power_Number";
-            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Patrol_Time>='{2}' AND l.Patrol_Time<='{3}'", departMent_Number.Length, SqlValue.Escape(departMent_Number), DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
-            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Patrol_Time>='{2}' AND Patrol_Time<='{3}'", departMent_Number.Length, SqlValue.Escape(departMent_Number), DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
+            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Patrol_Time>='{2}' AND l.Patrol_Time<='{3}'", departMent_Number.Length, SqlText.Escape(departMent_Number), DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
+            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Patrol_Time>='{2}' AND Patrol_Time<='{3}'", departMent_Number.Length, SqlText.Escape(departMent_Number), DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
             string orderCondition = "l.Patrol_Time";
             if (search != null)
             {
@@ -117,26 +117,26 @@ namespace SQLServerDAL
                 whereC = string.Format(" AND {0}>='{1}' AND {2}<='{3}'", timeType, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), timeType, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (search.User_Name != "")
                 {
-                    where += string.Format(" AND l.User_Name='{0}'", SqlValue.Escape(search.User_Name));
-                    whereC += string.Format(" AND User_Name='{0}'", SqlValue.Escape(search.User_Name));
+                    where += string.Format(" AND l.User_Name='{0}'", SqlText.Escape(search.User_Name));
+                    whereC += string.Format(" AND User_Name='{0}'", SqlText.Escape(search.User_Name));
                 }
                 if (search.Place_Name != "")
                 {
-                    where += string.Format(" AND l.Place_Name='{0}'", SqlValue.Escape(search.Place_Name));
-                    whereC += string.Format(" AND Place_Name='{0}'", SqlValue.Escape(search.Place_Name));
+                    where += string.Format(" AND l.Place_Name='{0}'", SqlText.Escape(search.Place_Name));
+                    whereC += string.Format(" AND Place_Name='{0}'", SqlText.Escape(search.Place_Name));
                 }
                 if (search.Device_Name != "")
                 {
-                    where += string.Format(" AND l.Device_Name='{0}'", SqlValue.Escape(search.Device_Name));
-                    whereC += string.Format(" AND Device_Name='{0}'", SqlValue.Escape(search.Device_Name));
+                    where += string.Format(" AND l.Device_Name='{0}'", SqlText.Escape(search.Device_Name));
+                    whereC += string.Format(" AND Device_Name='{0}'", SqlText.Escape(search.Device_Name));
                 }
                 if (search.No_Visible)
                 {
                     where += " AND l.Place_Number<>'FFFFFFFF' AND l.Place_Number<>'DDDDDDDD' AND l.Place_Number<>'EEEEEEEE' AND l.Place_Number<>'AAAAAAAA' ";
                     whereC += " AND Place_Number<>'FFFFFFFF' AND Place_Number<>'DDDDDDDD' AND Place_Number<>'EEEEEEEE' AND Place_Number<>'AAAAAAAA'";
                 }
-                whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}'" + where, departMent_Number.Length, SqlValue.Escape(departMent_Number));
-                whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}'" + whereC, departMent_Number.Length, SqlValue.Escape(departMent_Number));
+                whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}'" + where, departMent_Number.Length, SqlText.Escape(departMent_Number));
+                whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}'" + whereC, departMent_Number.Length, SqlText.Escape(departMent_Number));
                 orderCondition = "l." + orderType;
             }
             return SelectViewByPage(fields, whereCondition, whereCondition2, orderCondition, pageIndex, pageSize, out recordCount);
@@ -151,7 +151,7 @@ namespace SQLServerDAL
         public GT_PATROL_DATA GetSameData(DateTime patrol_time, string Device_Number, string Place_Number)
         {
             string fields = "top 1 *";
-            string whereCondition = string.Format("Patrol_Time='{0}' AND Device_Number='{1}' AND Place_Number='{2}'", patrol_time.ToString("yyyy-MM-dd HH:mm:ss"), SqlValue.Escape(Device_Number), SqlValue.Escape(Place_Number));
+            string whereCondition = string.Format("Patrol_Time='{0}' AND Device_Number='{1}' AND Place_Number='{2}'", patrol_time.ToString("yyyy-MM-dd HH:mm:ss"), SqlText.Escape(Device_Number), SqlText.Escape(Place_Number));
             string orderCondition = "";
             return Select(fields, whereCondition, orderCondition).FirstOrDefault();
         }
@@ -163,10 +163,10 @@ namespace SQLServerDAL
         public GT_PATROL_DATA GetLastDataByDeviceNumber(string Device_Number, object id)
         {
             string fields = "top 1 *";
-            string whereCondition = string.Format("Device_Number='{0}'", SqlValue.Escape(Device_Number));
+            string whereCondition = string.Format("Device_Number='{0}'", SqlText.Escape(Device_Number));
             if (id != null && Convert.ToString(id) != "")
             {
-                whereCondition+=" AND id<'"+SqlValue.Escape(id)+"'";
+                whereCondition+=" AND id<'"+SqlText.Escape(id)+"'";
             }
             string orderCondition = "id DESC";
             return Select(fields, whereCondition, orderCondition).FirstOrDefault();

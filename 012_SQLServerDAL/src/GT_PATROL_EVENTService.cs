@@ -19,7 +19,7 @@ namespace SQLServerDAL
         public List<GT_PATROL_EVENT> GetListByDataIdOrInfoId(object data_id, object info_id)
         {
             string fields = "id,Event_Name,Event_State";
-            string whereCondition = string.Format("Data_ID='{0}' OR Info_ID='{1}'", SqlValue.Escape(data_id), SqlValue.Escape(info_id));
+            string whereCondition = string.Format("Data_ID='{0}' OR Info_ID='{1}'", SqlText.Escape(data_id), SqlText.Escape(info_id));
             string orderCondition = "id";
             return Select(fields, whereCondition, orderCondition);
         }

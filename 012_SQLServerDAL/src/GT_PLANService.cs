@@ -64,7 +64,7 @@ namespace SQLServerDAL
         /// <returns></returns>
         public List<View_GT_PLAN> GetViewListByDeptAndPage(string departMent_Number,int type, int pageIndex, int pageSize, out int recordCount)
         {
-            string flag = SqlValue.Escape(MultiLanguage.GetText("NOTHING_"));
+            string flag = SqlText.Escape(MultiLanguage.GetText("NOTHING_"));
             string fields = "*";
             switch(type)
             {
@@ -84,12 +84,12 @@ namespace SQLServerDAL
                     fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,ISNULL(u.CheckPoint_Name, '" + flag + "') as User_Name,ISNULL(v.Device_Name, '" + flag + "') as Device_Name,l.DepartMent_Number,l.Excute_Times";
                     break;
             }
-            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Plan_Mode='{2}'", departMent_Number.Length, SqlValue.Escape(departMent_Number), type);
-            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_Mode='{2}'", departMent_Number.Length, SqlValue.Escape(departMent_Number), type);
+            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Plan_Mode='{2}'", departMent_Number.Length, SqlText.Escape(departMent_Number), type);
+            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_Mode='{2}'", departMent_Number.Length, SqlText.Escape(departMent_Number), type);
             if (type == 4)
             {
-                whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Plan_Mode>={2}", departMent_Number.Length, SqlValue.Escape(departMent_Number), type);
-                whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_Mode>={2}", departMent_Number.Length, SqlValue.Escape(departMent_Number), type);
+                whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Plan_Mode>={2}", departMent_Number.Length, SqlText.Escape(departMent_Number), type);
+                whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_Mode>={2}", departMent_Number.Length, SqlText.Escape(departMent_Number), type);
             }
             string orderCondition = "l.DepartMent_Number,l.id";
             return SelectViewByPage(fields, whereCondition, whereCondition2, orderCondition, pageIndex, pageSize, out recordCount);
@@ -102,13 +102,45 @@ namespace SQLServerDAL
         public List<GT_PLAN> GetDownLoadPlanByLineID(object lineid)
         {
             string fields = "id,Plan_StartTime,Alert_Time";
-            string whereCondition = string.Format("Line_ID='{0}'",SqlValue.Escape(lineid));
+            string whereCondition = string.Format("Line_ID='{0}'",SqlText.Escape(lineid));
             string orderCondition = "Plan_StartTime";
             return Select(fields, whereCondition, orderCondition);
         }
+        /// <summary>
+        /// 根据线路ID删除数据
+        /// </summary>
+        /// <param name="id"></param>
         public int DeleteByLineID(object id)
         {
-            return 1;
+            if (id == null || Convert.ToString(id) == "")
+            {
+                id = -1;
+            }
+            return helper.ExcuteCommand("DELETE FROM [GT_PLAN] WHERE [Line_ID]=@id", new SqlParameter("@id", Convert.ToInt64(id)));
+        }
+        /// <summary>
+        /// 获取要手动添加的计划条数
+        /// </summary>
+        /// <returns></returns>
+        public int GetFirstAddPlanCount()
+        {
+            return GetCount("First_Add=0", "");
+        }
+        /// <summary>
+        /// 首次添加计划后更新标记
+        /// </summary>
+        public void UpdateFirstAddFlag()
+        {
+            helper.ExcuteCommand("update GT_PLAN set First_Add=1 where First_Add=0");
+        }
+        /// <summary>
+        /// 根据模式获取计划列表
+        /// </summary>
+        /// <param name="plan_Mode"></param>
+        /// <returns></returns>
+        public List<GT_PLAN> GetListByMode(int plan_Mode)
+        {
+            return Select("*", "Plan_Mode=@mode", "DepartMent_Number,Line_ID,[User_ID],Device_ID", new SqlParameter("@mode", plan_Mode));
         }
 	}
 }
