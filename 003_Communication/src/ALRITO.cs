@@ -98,7 +98,7 @@ namespace Communication
             // the first one or two characters after it. If it fails, the raw string is included in
             // the error.
             if (_DeviceNumber.Substring(28, 32) != "7ED2D140AD213B43BFF8585584323ED2"
-                || (tmpDNumber.Substring(0, 1) != "B" && (tmpDNumber.Substring(1, 1) != "A" || tmpDNumber.Substring(1, 1) != "B")))
+                || (tmpDNumber.Substring(0, 1) != "B" && (tmpDNumber.Substring(1, 1) != "A" && tmpDNumber.Substring(1, 1) != "B")))
             {
                 _ErrorMsg = ErrorMessage.Error21 + " " + _DeviceNumber;
                 return false;
@@ -202,7 +202,7 @@ namespace Communication
             string tmpDNumber = _DeviceNumber.Substring(28, _DeviceNumber.Length - 28);
             tmpDNumber = tmpDNumber.Substring(32, tmpDNumber.Length - 32);
             if (_DeviceNumber.Substring(28, 32) != "7ED2D140AD213B43BFF8585584323ED2"
-                || (tmpDNumber.Substring(0, 1) != "B" && (tmpDNumber.Substring(1, 1) != "A" || tmpDNumber.Substring(1, 1) != "B")))
+                || (tmpDNumber.Substring(0, 1) != "B" && (tmpDNumber.Substring(1, 1) != "A" && tmpDNumber.Substring(1, 1) != "B")))
             {
                 _ErrorMsg = ErrorMessage.Error21 + " " + _DeviceNumber;
                 return false;

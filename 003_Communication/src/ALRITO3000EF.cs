@@ -290,7 +290,7 @@ namespace Communication
                                         // 10:00:00 and 12.5 s elapsed, the reader gets 10:00:12.5,
                                         // truncated to the minute.
                                         DateTime dt = CorrectionTime.AddSeconds(ts1.TotalSeconds);
-                                        string timestr = dt.ToString("yyyyMMddHHmmss");
+                                        string timestr = dt.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 
                                         order = new byte[1];
                                         // The reader takes each clock field as packed decimal, so
@@ -545,7 +545,7 @@ namespace Communication
                                         // The time comes from _ServerTime plus the elapsed session
                                         // time, so _ServerTime has to be set before this call.
                                         DateTime dt = _ServerTime.AddSeconds(ts1.TotalSeconds);
-                                        string timestr = dt.ToString("yyyyMMddHHmmss");
+                                        string timestr = dt.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 
                                         order = new byte[1];
                                         order[0] = (byte)(int.Parse(timestr.Substring(10, 2), System.Globalization.NumberStyles.HexNumber));    //Minute

@@ -101,7 +101,7 @@ namespace Communication
             string _ErrorCheck = _sethand.Substring(32, _sethand.Length - 32); //去掉硬件标识符
             // The 32 characters starting at index 28 must equal the fixed hardware identifier. The
             // code that follows it is also checked before the device is accepted.
-            if ((_DeviceNumber.Substring(28, 32) != "7ED2D140AD213B43BFF8585584323ED2") || (_ErrorCheck.Substring(0, 1) != "B" && (_ErrorCheck.Substring(1, 1) != "A" || _ErrorCheck.Substring(1, 1) != "B"))) //检查硬件标识符和识别码是否相符
+            if ((_DeviceNumber.Substring(28, 32) != "7ED2D140AD213B43BFF8585584323ED2") || (_ErrorCheck.Substring(0, 1) != "B" && (_ErrorCheck.Substring(1, 1) != "A" && _ErrorCheck.Substring(1, 1) != "B"))) //检查硬件标识符和识别码是否相符
             {
                 _ErrorMsg = ErrorMessage.Error21 + " " + _DeviceNumber;
                 return false;
@@ -185,7 +185,7 @@ namespace Communication
 
             string _sethand = _DeviceNumber.Substring(28, _DeviceNumber.Length - 28); //裁剪硬件标识
             string _ErrorCheck = _sethand.Substring(32, _sethand.Length - 32); //去掉硬件标识符
-            if ((_DeviceNumber.Substring(28, 32) != "7ED2D140AD213B43BFF8585584323ED2") || (_ErrorCheck.Substring(0, 1) != "B" && (_ErrorCheck.Substring(1, 1) != "A" || _ErrorCheck.Substring(1, 1) != "B"))) //检查硬件标识符和识别码是否相符
+            if ((_DeviceNumber.Substring(28, 32) != "7ED2D140AD213B43BFF8585584323ED2") || (_ErrorCheck.Substring(0, 1) != "B" && (_ErrorCheck.Substring(1, 1) != "A" && _ErrorCheck.Substring(1, 1) != "B"))) //检查硬件标识符和识别码是否相符
             {
                 _ErrorMsg = ErrorMessage.Error21 + " " + _DeviceNumber;
                 return false;

@@ -72,9 +72,9 @@ namespace Communication
                 return false;
             }
 
-            // A reader passes this check whenever its first character after the fixed block is
-            // "B". If that tail is empty, Substring throws instead of returning false.
-            if (tempnumber.Substring(0, 1) != "B" && (tempnumber.Substring(1, 1) != "A" || tempnumber.Substring(1, 1) != "B"))
+            // A reader passes this check when its first character after the fixed block is "B"
+            // or its second is "A" or "B". If that tail is empty, Substring throws instead of returning false.
+            if (tempnumber.Substring(0, 1) != "B" && (tempnumber.Substring(1, 1) != "A" && tempnumber.Substring(1, 1) != "B"))
             {
                 this._ErrorMsg = this.ErrorMessage.Error21 + " " + this._DeviceNumber;
                 return false;
@@ -164,7 +164,7 @@ namespace Communication
                 return false;
             }
 
-            if (tempnumber.Substring(0, 1) != "B" && (tempnumber.Substring(1, 1) != "A" || tempnumber.Substring(1, 1) != "B"))
+            if (tempnumber.Substring(0, 1) != "B" && (tempnumber.Substring(1, 1) != "A" && tempnumber.Substring(1, 1) != "B"))
             {
                 this._ErrorMsg = this.ErrorMessage.Error21 + " " + this._DeviceNumber;
                 return false;

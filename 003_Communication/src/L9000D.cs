@@ -231,7 +231,7 @@ namespace Communication
             // The clock is pushed forward by the time spent downloading, so the device is set to
             // CorrectionTime plus the session length, not the moment the upload was started.
             CorrectionTime = CorrectionTime.AddSeconds(ts.TotalSeconds);
-            string _sClock = CorrectionTime.ToString("yyMMddHHmm");
+            string _sClock = CorrectionTime.ToString("yyMMddHHmm", System.Globalization.CultureInfo.InvariantCulture);
             _buffer = new byte[5];
             // Each two-digit field of the clock string is parsed as hex, so its decimal digits
             // land in the byte unchanged (BCD): minute 45 becomes 0x45. The bytes go minute, hour,

@@ -555,7 +555,7 @@ namespace Communication
         {
             _ErrorMsg = "";
 
-            string CorrectionTimeString = CorrectionTime.ToString("yyyyMMddHHmmss").Substring(2, 12);
+            string CorrectionTimeString = CorrectionTime.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture).Substring(2, 12);
 
             try
             {
@@ -1075,7 +1075,6 @@ namespace Communication
 
                         }
                         buffer = System.Text.Encoding.Default.GetBytes(strEventState);
-                        int bufLength;
 
                         if (buffer.Length > 19)
                         {

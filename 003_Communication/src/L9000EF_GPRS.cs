@@ -90,7 +90,7 @@ namespace Communication
             _Records = new List<RecordModel>();
             if (_DeviceNumber == "")
             {
-                _ErrorMsg = Languages.ErrorMessage.Error10;
+                _ErrorMsg = ErrorMessage.Error10;
                 return false;
             }
             try
@@ -107,7 +107,7 @@ namespace Communication
             }
             catch
             {
-                _ErrorMsg = Languages.ErrorMessage.Error1;
+                _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
             // Old bytes in either buffer would be read as this command's reply.
@@ -134,7 +134,7 @@ namespace Communication
                 // acknowledge, so with _Timeout 3 a wait of 3.9 s still passes.
                 if ((int)SpanTime.TotalSeconds > _Timeout)
                 {
-                    _ErrorMsg = Languages.ErrorMessage.Error2;
+                    _ErrorMsg = ErrorMessage.Error2;
                     _SerialPort.Close();
                     return false;
                 }
@@ -149,7 +149,7 @@ namespace Communication
                         if (recBytes[0].ToString("X2") != "00")
                         {
                             //未成功读取
-                            _ErrorMsg = Languages.ErrorMessage.Error9;
+                            _ErrorMsg = ErrorMessage.Error9;
                             _SerialPort.Close();
                             return false;
                         }
@@ -266,7 +266,7 @@ namespace Communication
             }
             catch
             {
-                _ErrorMsg = Languages.ErrorMessage.Error1;
+                _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
             //expalin：写设备信息
@@ -317,7 +317,7 @@ namespace Communication
                 TimeSpan SpanTime = EndTime - BeginTime;
                 if ((int)SpanTime.TotalSeconds > _Timeout)
                 {
-                    _ErrorMsg = Languages.ErrorMessage.Error2;
+                    _ErrorMsg = ErrorMessage.Error2;
                     _SerialPort.Close();
                     return false;
                 }
@@ -328,7 +328,7 @@ namespace Communication
                     if (recBytes[0].ToString("X2") != "00")
                     {
                         //未成功写入
-                        _ErrorMsg = Languages.ErrorMessage.Error9;
+                        _ErrorMsg = ErrorMessage.Error9;
                         _SerialPort.Close();
                         return false;
                     }
@@ -356,7 +356,7 @@ namespace Communication
             }
             catch
             {
-                _ErrorMsg = Languages.ErrorMessage.Error1;
+                _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
             //写设备信息
@@ -409,7 +409,7 @@ namespace Communication
                 TimeSpan SpanTime = EndTime - BeginTime;
                 if ((int)SpanTime.TotalSeconds > _Timeout)
                 {
-                    _ErrorMsg = Languages.ErrorMessage.Error2;
+                    _ErrorMsg = ErrorMessage.Error2;
                     _SerialPort.Close();
                     return false;
                 }
@@ -420,7 +420,7 @@ namespace Communication
                     if (recBytes[0].ToString("X2") != "00")
                     {
                         //未成功写入
-                        _ErrorMsg = Languages.ErrorMessage.Error9;
+                        _ErrorMsg = ErrorMessage.Error9;
                         _SerialPort.Close();
                         return false;
                     }
@@ -455,7 +455,7 @@ namespace Communication
             }
             catch
             {
-                _ErrorMsg = Languages.ErrorMessage.Error1;
+                _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
             _SerialPort.DiscardInBuffer();
@@ -475,7 +475,7 @@ namespace Communication
                 TimeSpan SpanTime = EndTime - BeginTime;
                 if ((int)SpanTime.TotalSeconds > _Timeout)
                 {
-                    _ErrorMsg = Languages.ErrorMessage.Error2;
+                    _ErrorMsg = ErrorMessage.Error2;
                     _SerialPort.Close();
                     return false;
                 }
@@ -489,7 +489,7 @@ namespace Communication
                         if (recBytes[0].ToString("X2") != "00")
                         {
                             //未成功读取
-                            _ErrorMsg = Languages.ErrorMessage.Error9;
+                            _ErrorMsg = ErrorMessage.Error9;
                             _SerialPort.Close();
                             return false;
                         }
@@ -539,7 +539,7 @@ namespace Communication
             String sTime;
             // yyMMddHHmmss in 12 digits: 2012-09-12 12:10:10 gives "120912121010", and that hex
             // string becomes the bytes 12 09 12 12 10 10.
-            sTime = CorrectionTime.ToString("yyyyMMddHHmmss").Substring(2, 12);
+            sTime = CorrectionTime.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture).Substring(2, 12);
             try
             {
                 //打开串口
@@ -554,7 +554,7 @@ namespace Communication
             }
             catch
             {
-                _ErrorMsg = Languages.ErrorMessage.Error1;
+                _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
             //expalin：校正时间
@@ -571,7 +571,7 @@ namespace Communication
                 TimeSpan SpanTime = EndTime - BeginTime;
                 if ((int)SpanTime.TotalSeconds > _Timeout)
                 {
-                    _ErrorMsg = Languages.ErrorMessage.Error2;
+                    _ErrorMsg = ErrorMessage.Error2;
                     _SerialPort.Close();
                     return false;
                 }
@@ -582,7 +582,7 @@ namespace Communication
                     if (recBytes[0].ToString("X2") != "00")
                     {
                         //未成功写入
-                        _ErrorMsg = Languages.ErrorMessage.Error9;
+                        _ErrorMsg = ErrorMessage.Error9;
                         _SerialPort.Close();
                         return false;
                     }
@@ -613,7 +613,7 @@ namespace Communication
             }
             catch
             {
-                _ErrorMsg = Languages.ErrorMessage.Error1;
+                _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
             //expalin：删除全部记录
@@ -630,7 +630,7 @@ namespace Communication
                 TimeSpan SpanTime = EndTime - BeginTime;
                 if ((int)SpanTime.TotalSeconds > _Timeout)
                 {
-                    _ErrorMsg = Languages.ErrorMessage.Error2;
+                    _ErrorMsg = ErrorMessage.Error2;
                     _SerialPort.Close();
                     return false;
                 }
@@ -641,7 +641,7 @@ namespace Communication
                     if (recBytes[0].ToString("X2") != "00")
                     {
                         //未成功写入
-                        _ErrorMsg = Languages.ErrorMessage.Error9;
+                        _ErrorMsg = ErrorMessage.Error9;
                         _SerialPort.Close();
                         return false;
                     }
@@ -675,7 +675,7 @@ namespace Communication
             }
             catch
             {
-                _ErrorMsg = Languages.ErrorMessage.Error1;
+                _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
             int oldTimeout = _Timeout;
@@ -712,7 +712,7 @@ namespace Communication
                 TimeSpan SpanTime = EndTime - BeginTime;
                 if ((int)SpanTime.TotalSeconds > _Timeout)
                 {
-                    _ErrorMsg = Languages.ErrorMessage.Error2;
+                    _ErrorMsg = ErrorMessage.Error2;
                     _SerialPort.Close();
                     _Timeout = oldTimeout;
                     return false;
@@ -724,7 +724,7 @@ namespace Communication
                     if (recBytes[0].ToString("X2") != "00")
                     {
                         //未成功写入
-                        _ErrorMsg = Languages.ErrorMessage.Error9;
+                        _ErrorMsg = ErrorMessage.Error9;
                         _SerialPort.Close();
                         _Timeout = oldTimeout;
                         return false;
@@ -793,7 +793,7 @@ namespace Communication
                     TimeSpan SpanTime = EndTime - BeginTime;
                     if ((int)SpanTime.TotalSeconds > _Timeout)
                     {
-                        _ErrorMsg = Languages.ErrorMessage.Error2;
+                        _ErrorMsg = ErrorMessage.Error2;
                         _SerialPort.Close();
                         _Timeout = oldTimeout;
                         return false;
@@ -805,7 +805,7 @@ namespace Communication
                         if (recBytes[0].ToString("X2") != "00")
                         {
                             //未成功写入
-                            _ErrorMsg = Languages.ErrorMessage.Error9;
+                            _ErrorMsg = ErrorMessage.Error9;
                             _SerialPort.Close();
                             _Timeout = oldTimeout;
                             return false;
@@ -882,7 +882,7 @@ namespace Communication
                     TimeSpan SpanTime = EndTime - BeginTime;
                     if ((int)SpanTime.TotalSeconds > _Timeout)
                     {
-                        _ErrorMsg = Languages.ErrorMessage.Error2;
+                        _ErrorMsg = ErrorMessage.Error2;
                         _SerialPort.Close();
                         _Timeout = oldTimeout;
                         return false;
@@ -894,7 +894,7 @@ namespace Communication
                         if (recBytes[0].ToString("X2") != "00")
                         {
                             //未成功写入
-                            _ErrorMsg = Languages.ErrorMessage.Error9;
+                            _ErrorMsg = ErrorMessage.Error9;
                             _SerialPort.Close();
                             _Timeout = oldTimeout;
                             return false;
@@ -981,7 +981,7 @@ namespace Communication
                     TimeSpan SpanTime = EndTime - BeginTime;
                     if ((int)SpanTime.TotalSeconds > _Timeout)
                     {
-                        _ErrorMsg = Languages.ErrorMessage.Error2;
+                        _ErrorMsg = ErrorMessage.Error2;
                         _SerialPort.Close();
                         _Timeout = oldTimeout;
                         return false;
@@ -993,7 +993,7 @@ namespace Communication
                         if (recBytes[0].ToString("X2") != "00")
                         {
                             //未成功写入
-                            _ErrorMsg = Languages.ErrorMessage.Error9;
+                            _ErrorMsg = ErrorMessage.Error9;
                             _SerialPort.Close();
                             _Timeout = oldTimeout;
                             return false;
@@ -1062,7 +1062,7 @@ namespace Communication
                     TimeSpan SpanTime = EndTime - BeginTime;
                     if ((int)SpanTime.TotalSeconds > _Timeout)
                     {
-                        _ErrorMsg = Languages.ErrorMessage.Error2;
+                        _ErrorMsg = ErrorMessage.Error2;
                         _SerialPort.Close();
                         _Timeout = oldTimeout;
                         return false;
@@ -1074,7 +1074,7 @@ namespace Communication
                         if (recBytes[0].ToString("X2") != "00")
                         {
                             //未成功写入
-                            _ErrorMsg = Languages.ErrorMessage.Error9;
+                            _ErrorMsg = ErrorMessage.Error9;
                             _SerialPort.Close();
                             _Timeout = oldTimeout;
                             return false;
@@ -1133,7 +1133,7 @@ namespace Communication
                     TimeSpan SpanTime = EndTime - BeginTime;
                     if ((int)SpanTime.TotalSeconds > _Timeout)
                     {
-                        _ErrorMsg = Languages.ErrorMessage.Error2;
+                        _ErrorMsg = ErrorMessage.Error2;
                         _SerialPort.Close();
                         _Timeout = oldTimeout;
                         return false;
@@ -1145,7 +1145,7 @@ namespace Communication
                         if (recBytes[0].ToString("X2") != "00")
                         {
                             //未成功写入
-                            _ErrorMsg = Languages.ErrorMessage.Error9;
+                            _ErrorMsg = ErrorMessage.Error9;
                             _SerialPort.Close();
                             _Timeout = oldTimeout;
                             return false;
@@ -1182,7 +1182,7 @@ namespace Communication
             }
             catch
             {
-                _ErrorMsg = Languages.ErrorMessage.Error1;
+                _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
             //读取字库
@@ -1238,7 +1238,7 @@ namespace Communication
                     TimeSpan SpanTime = EndTime - BeginTime;
                     if ((int)SpanTime.TotalSeconds > _Timeout)
                     {
-                        _ErrorMsg = Languages.ErrorMessage.Error2;
+                        _ErrorMsg = ErrorMessage.Error2;
                         _SerialPort.Close();
                         _Timeout = mytimeout;
                         return false;
@@ -1250,7 +1250,7 @@ namespace Communication
                         if (recBytes[0].ToString("X2") != "00")
                         {
                             //未成功写入
-                            _ErrorMsg = Languages.ErrorMessage.Error9;
+                            _ErrorMsg = ErrorMessage.Error9;
                             _SerialPort.Close();
                             _Timeout = mytimeout;
                             return false;
@@ -1302,7 +1302,7 @@ namespace Communication
                 }
                 catch
                 {
-                    _ErrorMsg = Languages.ErrorMessage.Error1;
+                    _ErrorMsg = ErrorMessage.Error1;
                     return false;
                 }
             }

@@ -556,7 +556,7 @@ namespace Communication
 
             // The time is sent as yyMMddHHmmss in BCD. For example, 2023-05-06 07:08:09 becomes
             // "230506070809", which is 6 bytes, matching payload length 0x0006.
-            string CurTime = CorrectionTime.ToString("yyyyMMddHHmmss").Substring(2, 12);
+            string CurTime = CorrectionTime.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture).Substring(2, 12);
 
             try
             {
