@@ -6,8 +6,11 @@ dotnet build tests/GuardTourSystem.Tests/GuardTourSystem.Tests.csproj -c Release
 out=tests/GuardTourSystem.Tests/bin/Release
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
 log=$(mktemp)
+export GUARDTOUR_SERIAL_PORT=$(mktemp -d)/COM1 GUARDTOUR_SERIAL_READER=$(mktemp)
+bash stubs/serial/start.sh & serial=$!; trap 'kill $serial' EXIT
+until [ -e "$GUARDTOUR_SERIAL_PORT.reader" ] || ! kill -0 $serial 2>/dev/null; do sleep 0.1; done
 set +e
-(cd "$out" && LANG=th_TH.UTF-8 MONO_IOMAP=all xvfb-run -a mono "$runner" GuardTourSystem.Tests.dll -noshadow -parallel none) 2>&1 | tee "$log"
+(cd "$out" && LANG=th_TH.UTF-8 MONO_IOMAP=all xvfb-run -a env LD_PRELOAD="${GUARDTOUR_SERIAL_PORT%/*}/ptymodem.so" mono "$runner" GuardTourSystem.Tests.dll -noshadow -parallel none) 2>&1 | tee "$log"
 rc=${PIPESTATUS[0]}
 set -e
 line=$(grep -E '=== TEST EXECUTION SUMMARY ===' -A3 "$log" | grep -E 'Total: ' | tail -1)

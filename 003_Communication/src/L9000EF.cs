@@ -533,7 +533,7 @@ namespace Communication
             _ErrorMsg = "";
             // Turns the time into six BCD bytes, YYMMDDhhmmss; for example 2024-05-17 08:30:00
             // gives "240517083000".
-            string str = CorrectionTime.ToString("yyyyMMddHHmmss").Substring(2, 12);
+            string str = CorrectionTime.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture).Substring(2, 12);
             try
             {
                 _SerialPort.PortName = _PortName;

@@ -467,8 +467,8 @@ namespace Communication
                 DateTemp = ("20" + this._bytesGet[17].ToString("X2") + "-" + this._bytesGet[16].ToString("X2") + "-" + this._bytesGet[15].ToString("X2")) + " " + (this._bytesGet[14].ToString("X2") + ":" + this._bytesGet[13].ToString("X2") + ":" + this._bytesGet[12].ToString("X2"));
                 timeTemp = this._bytesGet[18].ToString("X2") + this._bytesGet[19].ToString("X2") + this._bytesGet[20].ToString("X2") + this._bytesGet[21].ToString("X2");
                 // A record whose timestamp does not parse is dropped without an error, and the
-                // loop goes on to the next one. Parsing uses the current culture.
-                if (System.DateTime.TryParse(DateTemp, out tempRtcTime))
+                // loop goes on to the next one. The year is Gregorian, hence the invariant culture.
+                if (System.DateTime.TryParse(DateTemp, CultureInfo.InvariantCulture, DateTimeStyles.None, out tempRtcTime))
                 {
                     this._Records.Add(
                         new RecordModel()
