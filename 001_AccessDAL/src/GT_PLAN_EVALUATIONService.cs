@@ -384,9 +384,9 @@ namespace AccessDAL
                 // covers the whole current week or month.
                 if (plan_mode == 4)
                 {
-                    // This treats Monday as the first day: Wednesday (3) moves back 2 days. Sunday
-                    // (0) moves forward one day to the next Monday.
-                    date = Convert.ToDateTime(date).AddDays(-((int)Convert.ToDateTime(date).DayOfWeek - 1)).ToString("yyyy-MM-dd");
+                    // This treats Monday as the first day: Wednesday (3) moves back 2 days, Sunday
+                    // (0) back 6.
+                    date = Convert.ToDateTime(date).AddDays(-(((int)Convert.ToDateTime(date).DayOfWeek + 6) % 7)).ToString("yyyy-MM-dd");
                 }
                 else
                 {

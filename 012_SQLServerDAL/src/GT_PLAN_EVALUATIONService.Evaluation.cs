@@ -57,7 +57,7 @@ namespace SQLServerDAL
                 whereCondition = " and p.First_Add=0";
                 if (plan_mode == 4)
                 {
-                    date = Convert.ToDateTime(date).AddDays(-((int)Convert.ToDateTime(date).DayOfWeek - 1)).ToString("yyyy-MM-dd");
+                    date = Convert.ToDateTime(date).AddDays(-(((int)Convert.ToDateTime(date).DayOfWeek + 6) % 7)).ToString("yyyy-MM-dd");
                 }
                 else
                 {
