@@ -334,7 +334,8 @@ namespace GuardTourSystem
                     View_GT_CHECKPOINT point = checkPoint.GetOneByCard(card, "");
                     if (point != null)
                     {
-                        Messager.Show(MultiLanguage.GetText("EXISTCARD1") + "\r\n" + MultiLanguage.GetText("EXISTCARD2") + point.CheckPoint_Name + "\r\n" + MultiLanguage.GetText("EXISTCARD3") + point.DepartMent_Name);
+                        // The box is shown on the UI thread; the worker waits until it is closed.
+                        this.Invoke(new Action(() => Messager.Show(MultiLanguage.GetText("EXISTCARD1") + "\r\n" + MultiLanguage.GetText("EXISTCARD2") + point.CheckPoint_Name + "\r\n" + MultiLanguage.GetText("EXISTCARD3") + point.DepartMent_Name)));
                     }
                     else
                     {

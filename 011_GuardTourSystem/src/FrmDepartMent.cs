@@ -220,7 +220,10 @@ namespace GuardTourSystem
             FrmDepartMent_Add add = new FrmDepartMent_Add(dept);
             if (add.ShowDialog() == DialogResult.OK)
             {
+                // BindTree selects the root again, so the list is reloaded to match it.
                 this.BindTree();
+                this.pager1.PageIndex = 1;
+                this.LoadData();
             }
         }
 
@@ -237,6 +240,8 @@ namespace GuardTourSystem
                 this.department.DeleteDeptAndChild(Convert.ToString(this.treeView1.SelectedNode.Tag));
                 ShowMessage.Alert(Languages.MultiLanguage.GetText("DELETE_SUCC"));
                 this.BindTree();
+                this.pager1.PageIndex = 1;
+                this.LoadData();
             }
         }
 
@@ -306,6 +311,8 @@ namespace GuardTourSystem
             if (edit.ShowDialog() == DialogResult.OK)
             {
                 this.BindTree();
+                this.pager1.PageIndex = 1;
+                this.LoadData();
             }
         }
 
@@ -486,7 +493,9 @@ namespace GuardTourSystem
             dataGridViewCellStyle2.SelectionForeColor = SystemColors.HighlightText;
             dataGridViewCellStyle2.WrapMode = DataGridViewTriState.True;
             this.dataGridView1.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle2;
-            this.dataGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            // Mono draws no text in a header or row too low for its 10.5pt font.
+            this.dataGridView1.ColumnHeadersHeight = 30;
+            this.dataGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             this.dataGridView1.Columns.AddRange(new DataGridViewColumn[] { this.id, this.Column1, this.Login_Name, this.Login_Password, this.DepartMent_Name, this.Role_Name });
             this.dataGridView1.Dock = DockStyle.Fill;
             this.dataGridView1.Location = new Point(0, 0);
@@ -506,7 +515,7 @@ namespace GuardTourSystem
             dataGridViewCellStyle4.ForeColor = Color.FromArgb(0x23, 0x23, 0x23);
             dataGridViewCellStyle4.SelectionBackColor = Color.LightSkyBlue;
             this.dataGridView1.RowsDefaultCellStyle = dataGridViewCellStyle4;
-            this.dataGridView1.RowTemplate.Height = 0x17;
+            this.dataGridView1.RowTemplate.Height = 28;
             this.dataGridView1.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.dataGridView1.Size = new Size(0x24a, 0x1ca);
             this.dataGridView1.TabIndex = 2;

@@ -366,7 +366,7 @@ namespace GuardTourSystem
             // from user input.
             result.Alert_Time = 5;
             result.Excute_Times = Convert.ToInt32(textBox5.Text.Trim());
-            result.Excute_Date = Convert.ToDateTime("2001-01-01 00:00:00");
+            result.Excute_Date = new DateTime(2001, 1, 1);
             plan.Add(result);
             ShowMessage.Alert(MultiLanguage.GetText("ADD_SUCC"));
             // Setting DialogResult closes the modal dialog and tells the caller a plan was added.

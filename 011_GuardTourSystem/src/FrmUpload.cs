@@ -272,9 +272,9 @@ namespace GuardTourSystem
         /// </summary>
         private void SetDataGridView(bool display)
         {
-            dataGridView1.Columns["User_ID"].Visible = display;
-            dataGridView1.Columns["Event_ID"].Visible = display;
-            dataGridView1.Columns["State_ID"].Visible = display;
+            dataGridView1.Columns["User_id"].Visible = display;
+            dataGridView1.Columns["Event_id"].Visible = display;
+            dataGridView1.Columns["State_id"].Visible = display;
             dataGridView1.Columns["Input_Number"].Visible = display;
 
             dataGridView2.Columns["Data_Team_Name"].Visible = FrmMain.config.TeamAbout_Enable;
@@ -417,7 +417,7 @@ namespace GuardTourSystem
                         // Every record is stored raw first. Only records with a parseable
                         // Patrol_Time go to list for processing; the rest go to list_error, which
                         // is shown but never turned into patrol entries.
-                        if (DateTime.TryParse(recordlist[i].Patrol_Time, out d1))
+                        if (DateTime.TryParse(recordlist[i].Patrol_Time, CultureInfo.InvariantCulture, DateTimeStyles.None, out d1))
                         {
                             list.Add(recordlist[i]);
                         }
@@ -835,7 +835,7 @@ namespace GuardTourSystem
                         // An invalid month, day or time fails here, and the record is skipped
                         // without an entry. The reformat gives Convert.ToDateTime below a fixed
                         // shape to read.
-                        DateTime d2 = DateTime.ParseExact(date_str, "yyyy-MM-dd HH:mm:ss", CultureInfo.CurrentCulture);
+                        DateTime d2 = DateTime.ParseExact(date_str, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                         date_str = d2.ToString("yyyy-MM-dd HH:mm:ss");
                     }
                     catch
@@ -1065,7 +1065,7 @@ namespace GuardTourSystem
                     date_str = year_str + "-" + month_str + date_str.Substring(7);
                     try
                     {
-                        DateTime d2 = DateTime.ParseExact(date_str, "yyyy-MM-dd HH:mm:ss", CultureInfo.CurrentCulture);
+                        DateTime d2 = DateTime.ParseExact(date_str, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                         date_str = d2.ToString("yyyy-MM-dd HH:mm:ss");
                     }
                     catch
@@ -1211,7 +1211,7 @@ namespace GuardTourSystem
 
                 // Only records that passed DateTime.TryParse reach list, so no year or month
                 // repair is done in this routine.
-                data_temp.Patrol_Time = Convert.ToDateTime(item.Patrol_Time);
+                data_temp.Patrol_Time = Convert.ToDateTime(item.Patrol_Time, CultureInfo.InvariantCulture);
                 data_temp.Create_Time = DateTime.Now;
                 data_temp.Info_ID = item.ID.ToString();
 
@@ -1389,7 +1389,7 @@ namespace GuardTourSystem
                         data_temp.Place_Name = checkpoint_temp.CheckPoint_Name;
                     }
 
-                    data_temp.Patrol_Time = Convert.ToDateTime(item.Patrol_Time);
+                    data_temp.Patrol_Time = Convert.ToDateTime(item.Patrol_Time, CultureInfo.InvariantCulture);
                     data_temp.Create_Time = DateTime.Now;
                     data_temp.Info_ID = item.ID.ToString();
 
@@ -1575,7 +1575,7 @@ namespace GuardTourSystem
                         break;
                 }
 
-                data_temp.Patrol_Time = Convert.ToDateTime(item.Patrol_Time);
+                data_temp.Patrol_Time = Convert.ToDateTime(item.Patrol_Time, CultureInfo.InvariantCulture);
                 data_temp.Create_Time = DateTime.Now;
                 data_temp.Info_ID = item.ID.ToString();
 

@@ -3,7 +3,6 @@ using IBLL;
 using Languages;
 using Models;
 using System;
-using System.Threading;
 
 namespace GuardTourSystem
 {
@@ -16,34 +15,6 @@ namespace GuardTourSystem
         private IGT_PLANManager M_Plan = BLLFactory.GetCommonManager<GT_PLAN>() as IGT_PLANManager;
         private IGT_PLAN_EVALUATIONManager M_Evaluation = BLLFactory.GetCommonManager<GT_PLAN_EVALUATION>() as IGT_PLAN_EVALUATIONManager;
         private IGT_PATROL_DATAManager M_Data = BLLFactory.GetCommonManager<GT_PATROL_DATA>() as IGT_PATROL_DATAManager;
-
-        /// <summary>
-        /// 后台不断考核，上传记录时（FrmMain.restorePause）暂停
-        /// </summary>
-        public static void Start()
-        {
-            Thread thread = new Thread(() =>
-            {
-                PlanEvaluationRun run = new PlanEvaluationRun();
-                while (true)
-                {
-                    if (!FrmMain.restorePause)
-                    {
-                        try
-                        {
-                            run.RunOnce();
-                        }
-                        catch (Exception ex)
-                        {
-                            LOG.LogHelper.WriteLog("计划考核：" + ex.Message);
-                        }
-                    }
-                    Thread.Sleep(1000);
-                }
-            });
-            thread.IsBackground = true;
-            thread.Start();
-        }
 
         /// <summary>
         /// 考核一次：生成到今天的任务，再考核最多100条未考核的记录
