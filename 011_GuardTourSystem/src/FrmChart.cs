@@ -3,7 +3,6 @@ using IBLL;
 using Languages;
 using Models;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -20,7 +19,6 @@ namespace GuardTourSystem
         private ChartSearchModel search = new ChartSearchModel();
         private IGT_PLAN_EVALUATIONManager evaluation;
         private ICommonManager<GT_LINE> line;
-        private Hashtable hashText;
         private DataGridView dataGridView1;
         private DataGridViewTextBoxColumn Line_Name;
         private DataGridViewTextBoxColumn OnTime_Count;
@@ -44,7 +42,7 @@ namespace GuardTourSystem
 
         private void FrmChart_Load(object sender, EventArgs e)
         {
-            this.hashText = MultiLanguage.ChangeLanguage(this);
+            MultiLanguage.ChangeLanguage(this);
             this.dataGridView1.AutoGenerateColumns = false;
             this.evaluation = (IGT_PLAN_EVALUATIONManager)BLLFactory.GetCommonManager<GT_PLAN_EVALUATION>();
             this.line = BLLFactory.GetCommonManager<GT_LINE>();
@@ -81,11 +79,13 @@ namespace GuardTourSystem
 
         private void button1_Click(object sender, EventArgs e)
         {
-            FrmChartSearch chartSearch = new FrmChartSearch(this.department, this.search);
-            if (chartSearch.ShowDialog(this) == DialogResult.OK)
+            using (FrmChartSearch chartSearch = new FrmChartSearch(this.department, this.search))
             {
-                this.department = chartSearch.department;
-                this.LoadData();
+                if (chartSearch.ShowDialog() == DialogResult.OK)
+                {
+                    this.department = chartSearch.department;
+                    this.LoadData();
+                }
             }
         }
 

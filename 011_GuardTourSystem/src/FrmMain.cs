@@ -64,8 +64,8 @@ namespace GuardTourSystem
             // step it stands for (0 for none) and what it opens.
             this.AddMenu("menuDepartMent", 2, () => this.ShowPage(new FrmDepartMent(this)));
             this.AddMenu("menuUpload", 0, () => this.ShowPage(new FrmUpload()));
-            this.AddMenu("menuPlace", 3, () => new FrmCheckPoint_Place_Add(this.CurrentDepartMent()).ShowDialog(this));
-            this.AddMenu("menuPlan", 0, () => new FrmPlan_Month_Add(this.CurrentDepartMent()).ShowDialog(this));
+            this.AddMenu("menuPlace", 3, () => this.OpenDialog(new FrmCheckPoint_Place_Add(this.CurrentDepartMent())));
+            this.AddMenu("menuPlan", 0, () => this.OpenDialog(new FrmPlan_Month_Add(this.CurrentDepartMent())));
             this.AddMenu("menuTeam", 0, () => this.ShowPage(new FrmTeam(this.CurrentDepartMent())));
             this.AddMenu("menuChart", 0, () => this.ShowPage(new FrmChart(this.CurrentDepartMent())));
 
@@ -89,6 +89,17 @@ namespace GuardTourSystem
         private string GetText(string name)
         {
             return (string)this.hashText[name.ToLower()];
+        }
+
+        /// <summary>
+        /// Opens a dialog over the main window and disposes it after.
+        /// </summary>
+        private void OpenDialog(Form dialog)
+        {
+            using (dialog)
+            {
+                dialog.ShowDialog(this);
+            }
         }
 
         private void AddMenu(string name, int guideStep, Action open)

@@ -3,7 +3,6 @@ using IBLL;
 using Languages;
 using Models;
 using System;
-using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -16,7 +15,6 @@ namespace GuardTourSystem
     {
         private GT_DEPARTMENT department;
         private IGT_TEAMManager team;
-        private Hashtable hashText;
         private DataGridView dataGridView1;
         private DataGridViewTextBoxColumn Team_Name;
         private DataGridViewTextBoxColumn DepartMent_Name;
@@ -33,7 +31,7 @@ namespace GuardTourSystem
 
         private void FrmTeam_Load(object sender, EventArgs e)
         {
-            this.hashText = MultiLanguage.ChangeLanguage(this);
+            MultiLanguage.ChangeLanguage(this);
             this.dataGridView1.AutoGenerateColumns = false;
             this.team = (IGT_TEAMManager)BLLFactory.GetCommonManager<GT_TEAM>();
             this.LoadData();
@@ -53,10 +51,14 @@ namespace GuardTourSystem
 
         /// <summary>
         /// Reloads even after Cancel, since the dialog's continuous save adds teams without OK.
+        /// The dialogs are disposed: under Mono a dialog left to the finalizer can end the program.
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
-            new FrmTeam_Add(this.department).ShowDialog(this);
+            using (FrmTeam_Add add = new FrmTeam_Add(this.department))
+            {
+                add.ShowDialog();
+            }
             this.LoadData();
         }
 
@@ -66,9 +68,12 @@ namespace GuardTourSystem
             {
                 return;
             }
-            if (new FrmTeam_Edit((View_GT_TEAM)this.dataGridView1.CurrentRow.DataBoundItem, this.team).ShowDialog(this) == DialogResult.OK)
+            using (FrmTeam_Edit edit = new FrmTeam_Edit((View_GT_TEAM)this.dataGridView1.CurrentRow.DataBoundItem, this.team))
             {
-                this.LoadData();
+                if (edit.ShowDialog() == DialogResult.OK)
+                {
+                    this.LoadData();
+                }
             }
         }
 
