@@ -1032,7 +1032,7 @@ namespace GuardTourSystem
                 }
 
                 if (model_CheckPoint_User.Team_ID != null)
-                { model_Team = M_Team.GetByID(model_CheckPoint_User.Team_ID); }
+                { model_Team = M_Team.GetByID(model_CheckPoint_User.Team_ID) ?? new GT_TEAM() { Team_Name = MultiLanguage.GetText("NOTHING") }; }
                 else
                 { model_Team = new GT_TEAM() { Team_Name = MultiLanguage.GetText("NOTHING") }; }
                 data_temp.User_Number = model_CheckPoint_User.CheckPoint_Card;
