@@ -225,6 +225,8 @@ namespace GuardTourSystem
                 this.pager1.PageIndex = 1;
                 this.LoadData();
             }
+            // Under Mono a dialog left to the finalizer can bring the program down.
+            add.Dispose();
         }
 
         private void button2_Click(object sender, EventArgs e)
@@ -237,6 +239,12 @@ namespace GuardTourSystem
             }
             else if (Messager.Confirm(Languages.MultiLanguage.GetText("CONFIRMDELETE")) == DialogResult.OK)
             {
+                // The accounts of the removed departments go with them; the root's list would
+                // still show them otherwise.
+                foreach (GT_LOGIN item in this.login.GetListByDept(Convert.ToString(this.treeView1.SelectedNode.Tag)))
+                {
+                    this.login.DeleteByID(item.id);
+                }
                 this.department.DeleteDeptAndChild(Convert.ToString(this.treeView1.SelectedNode.Tag));
                 ShowMessage.Alert(Languages.MultiLanguage.GetText("DELETE_SUCC"));
                 this.BindTree();
@@ -253,6 +261,7 @@ namespace GuardTourSystem
             {
                 this.LoadData();
             }
+            add.Dispose();
         }
 
         private void button3_Click(object sender, EventArgs e)
@@ -314,6 +323,7 @@ namespace GuardTourSystem
                 this.pager1.PageIndex = 1;
                 this.LoadData();
             }
+            edit.Dispose();
         }
 
         private void dataGridView1_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
@@ -330,6 +340,7 @@ namespace GuardTourSystem
                 {
                     this.LoadData();
                 }
+                login_Admin_Edit.Dispose();
             }
             else
             {
@@ -338,6 +349,7 @@ namespace GuardTourSystem
                 {
                     this.LoadData();
                 }
+                login_Edit.Dispose();
             }
         }
 
