@@ -12,45 +12,81 @@ namespace GuardTourSystem.Tests
 {
     public class DepartmentTests
     {
+        private static TreeNode Find(TreeNodeCollection nodes, string number)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                TreeNode found = (string)node.Tag == number ? node : Find(node.Nodes, number);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
         [Fact]
-        public void ScreenListsTheRootsAccountsAndItsAddDialogsRefuseTakenNames()
+        public void DepartmentIsAddedUnderTheSelectedOneRefusedTwiceAndDeletedWithItsChildren()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             MultiLanguage.LoadLanguage();
             MultiLanguage.ChangeLanguage("BACKCLASS");
+            new FrmMain().Dispose();
             IGT_LOGINManager login = (IGT_LOGINManager)BLLFactory.GetCommonManager<GT_LOGIN>();
             ICommonManager<GT_DEPARTMENT> department = BLLFactory.GetCommonManager<GT_DEPARTMENT>();
             FrmMain.Login = login.Login("admin", "admin");
             FrmMain.DepartMent_Number = "01";
-            FrmMain.step = 0;
-            int[] before = { department.GetAll().Count, login.GetAll().Count };
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string name = null;
+            List<string> errors = new List<string>();
+            // One timer fills and saves the add dialog, the other answers the message boxes with their
+            // first button (OK).
+            Timer fill = new Timer { Interval = 100 };
+            fill.Tick += (s, e) =>
+            {
+                Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FrmDepartMent_Add);
+                if (open != null && open.Controls["textBox1"].Text != name)
+                {
+                    open.Controls["textBox1"].Text = name;
+                    ((Button)open.Controls["button1"]).PerformClick();
+                    if (open.DialogResult != DialogResult.OK)
+                    {
+                        errors.Add(open.Controls["lblError"].Text);
+                        open.Close();
+                    }
+                }
+            };
+            Timer answer = new Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box != null)
+                {
+                    box.Controls.OfType<Button>().First().PerformClick();
+                }
+            };
             using (FrmDepartMent form = new FrmDepartMent())
             {
                 form.Show();
                 TreeView tree = (TreeView)form.Controls.Find("treeView1", true)[0];
-                DataGridView grid = (DataGridView)form.Controls.Find("dataGridView1", true)[0];
-                Assert.Equal("01", tree.SelectedNode.Tag);
-                Assert.Contains("admin", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Login_Name"].Value));
-                List<string> errors = new List<string>();
-                Timer timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FrmDepartMent_Add || f is FrmLogin_Add);
-                    if (dialog != null)
-                    {
-                        dialog.Controls["textBox1"].Text = dialog is FrmLogin_Add ? "admin" : tree.Nodes[0].Text;
-                        dialog.Controls.Find("textBox2", false).ToList().ForEach(t => t.Text = "x");
-                        ((Button)dialog.Controls["button1"]).PerformClick();
-                        errors.Add(dialog.Controls["lblError"].Text);
-                        dialog.Close();
-                    }
-                };
-                timer.Start();
-                ((Button)form.Controls.Find("button1", true)[0]).PerformClick();
-                ((Button)form.Controls.Find("button4", true)[0]).PerformClick();
-                timer.Stop();
-                Assert.Equal(new[] { MultiLanguage.GetText("EXISTDEPTNAME"), MultiLanguage.GetText("EXISTLOGINNAME") }, errors);
-                Assert.Equal(before, new[] { department.GetAll().Count, login.GetAll().Count });
+                Button add = (Button)form.Controls.Find("button1", true)[0];
+                fill.Start();
+                answer.Start();
+                name = "A" + tag;
+                add.PerformClick();
+                GT_DEPARTMENT a = department.GetAll().Single(d => d.DepartMent_Name == name);
+                tree.SelectedNode = Find(tree.Nodes, a.DepartMent_Number);
+                name = "B" + tag;
+                add.PerformClick();
+                Assert.Equal(a.DepartMent_Number + "01", department.GetAll().Single(d => d.DepartMent_Name == name).DepartMent_Number);
+                name = "A" + tag;
+                add.PerformClick();
+                Assert.Equal(new[] { MultiLanguage.GetText("EXISTDEPTNAME") }, errors);
+                tree.SelectedNode = Find(tree.Nodes, a.DepartMent_Number);
+                ((Button)form.Controls.Find("button2", true)[0]).PerformClick();
+                fill.Stop();
+                answer.Stop();
+                Assert.DoesNotContain(department.GetAll(), d => d.DepartMent_Number.StartsWith(a.DepartMent_Number));
             }
         }
     }
