@@ -36,6 +36,8 @@ namespace GuardTourSystem.Tests
             ICommonManager<GT_DEPARTMENT> department = BLLFactory.GetCommonManager<GT_DEPARTMENT>();
             FrmMain.Login = login.Login("admin", "admin");
             FrmMain.DepartMent_Number = "01";
+            // Without FrmMain as parent the screen cannot move the guide on.
+            FrmMain.step = 0;
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             string name = null;
             List<string> errors = new List<string>();
