@@ -41,8 +41,7 @@ namespace GuardTourSystem.Tests
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             string name = null;
             List<string> errors = new List<string>();
-            // One timer fills and saves the add dialog, the other answers the message boxes with their
-            // first button (OK).
+            // This timer fills and saves the add dialog; the message boxes are answered with OK.
             Timer fill = new Timer { Interval = 100 };
             fill.Tick += (s, e) =>
             {
@@ -58,22 +57,13 @@ namespace GuardTourSystem.Tests
                     }
                 }
             };
-            Timer answer = new Timer { Interval = 100 };
-            answer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                if (box != null)
-                {
-                    box.Controls.OfType<Button>().First().PerformClick();
-                }
-            };
             using (FrmDepartMent form = new FrmDepartMent())
             {
                 form.Show();
                 TreeView tree = (TreeView)form.Controls.Find("treeView1", true)[0];
                 Button add = (Button)form.Controls.Find("button1", true)[0];
                 fill.Start();
-                answer.Start();
+                Timer answer = PlaceTests.AnswerBoxes(() => { });
                 name = "A" + tag;
                 add.PerformClick();
                 GT_DEPARTMENT a = department.GetAll().Single(d => d.DepartMent_Name == name);

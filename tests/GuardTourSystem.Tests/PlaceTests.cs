@@ -12,7 +12,8 @@ namespace GuardTourSystem.Tests
 {
     public class PlaceTests
     {
-        // Closes each message box that opens while the timer runs and calls closed.
+        // Answers each message box that opens while the timer runs with its first button (OK) and
+        // calls closed.
         internal static Timer AnswerBoxes(Action closed)
         {
             Timer timer = new Timer { Interval = 200 };
@@ -21,7 +22,7 @@ namespace GuardTourSystem.Tests
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
                 if (box != null)
                 {
-                    box.Close();
+                    box.Controls.OfType<Button>().First().PerformClick();
                     closed();
                 }
             };
