@@ -239,12 +239,6 @@ namespace GuardTourSystem
             }
             else if (Messager.Confirm(Languages.MultiLanguage.GetText("CONFIRMDELETE")) == DialogResult.OK)
             {
-                // The accounts of the removed departments go with them; the root's list would
-                // still show them otherwise.
-                foreach (GT_LOGIN item in this.login.GetListByDept(Convert.ToString(this.treeView1.SelectedNode.Tag)))
-                {
-                    this.login.DeleteByID(item.id);
-                }
                 this.department.DeleteDeptAndChild(Convert.ToString(this.treeView1.SelectedNode.Tag));
                 ShowMessage.Alert(Languages.MultiLanguage.GetText("DELETE_SUCC"));
                 this.BindTree();

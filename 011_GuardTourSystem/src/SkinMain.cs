@@ -6,7 +6,7 @@ namespace BaseForm
 {
     /// <summary>
     /// Base of the dialogs: borderless, moved by dragging its background, closed by the cross in
-    /// its top right corner or by Escape.
+    /// its top right corner.
     /// </summary>
     public class SkinMain : Form
     {
@@ -39,16 +39,6 @@ namespace BaseForm
                 this.Location = new Point(this.Location.X + e.X - this.dragStart.X, this.Location.Y + e.Y - this.dragStart.Y);
             }
             base.OnMouseMove(e);
-        }
-
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            if (keyData == Keys.Escape)
-            {
-                this.Close();
-                return true;
-            }
-            return base.ProcessCmdKey(ref msg, keyData);
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -25,19 +25,26 @@ namespace GuardTourSystem.Tests
             return null;
         }
 
-        [Fact]
-        public void DepartmentIsAddedUnderTheSelectedOneRefusedTwiceAndDeletedWithItsChildren()
+        // Logs admin in at the root department, as FrmMain does, and returns the account manager.
+        private static IGT_LOGINManager LoginAsAdmin()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             MultiLanguage.LoadLanguage();
             MultiLanguage.ChangeLanguage("BACKCLASS");
             new FrmMain().Dispose();
             IGT_LOGINManager login = (IGT_LOGINManager)BLLFactory.GetCommonManager<GT_LOGIN>();
-            ICommonManager<GT_DEPARTMENT> department = BLLFactory.GetCommonManager<GT_DEPARTMENT>();
             FrmMain.Login = login.Login("admin", "admin");
             FrmMain.DepartMent_Number = "01";
             // Without FrmMain as parent the screen cannot move the guide on.
             FrmMain.step = 0;
+            return login;
+        }
+
+        [Fact]
+        public void DepartmentIsAddedUnderTheSelectedOneRefusedTwiceAndDeletedWithItsChildren()
+        {
+            LoginAsAdmin();
+            ICommonManager<GT_DEPARTMENT> department = BLLFactory.GetCommonManager<GT_DEPARTMENT>();
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             string name = null;
             List<string> errors = new List<string>();
@@ -79,6 +86,56 @@ namespace GuardTourSystem.Tests
                 fill.Stop();
                 answer.Stop();
                 Assert.DoesNotContain(department.GetAll(), d => d.DepartMent_Number.StartsWith(a.DepartMent_Number));
+            }
+        }
+
+        [Fact]
+        public void AccountIsAddedUnderTheDepartmentRefusedTwiceAndOnlyANonAdminOneIsDeleted()
+        {
+            IGT_LOGINManager login = LoginAsAdmin();
+            string name = "U" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string error = null;
+            // This timer fills and saves the add dialog, and closes it when it refuses.
+            Timer fill = new Timer { Interval = 100 };
+            fill.Tick += (s, e) =>
+            {
+                Form open = Application.OpenForms.OfType<FrmLogin_Add>().FirstOrDefault();
+                if (open != null && open.Controls["textBox1"].Text != name)
+                {
+                    open.Controls["textBox1"].Text = name;
+                    open.Controls["textBox2"].Text = "secret";
+                    ((Button)open.Controls["button1"]).PerformClick();
+                    if (open.DialogResult != DialogResult.OK)
+                    {
+                        error = open.Controls["lblError"].Text;
+                        open.Close();
+                    }
+                }
+            };
+            using (FrmDepartMent form = new FrmDepartMent())
+            {
+                form.Show();
+                DataGridView grid = (DataGridView)form.Controls.Find("dataGridView1", true)[0];
+                Button add = (Button)form.Controls.Find("button4", true)[0];
+                Button delete = (Button)form.Controls.Find("button3", true)[0];
+                Func<string, DataGridViewRow> row = n => grid.Rows.Cast<DataGridViewRow>().SingleOrDefault(r => (string)r.Cells["Login_Name"].Value == n);
+                fill.Start();
+                Timer answer = PlaceTests.AnswerBoxes(() => { });
+                add.PerformClick();
+                Assert.Equal("01", login.GetOneByName(name, "").DepartMent_Number);
+                Assert.NotNull(row(name));
+                add.PerformClick();
+                Assert.Equal(MultiLanguage.GetText("EXISTLOGINNAME"), error);
+                row("admin").Cells["Column1"].Value = true;
+                delete.PerformClick();
+                row("admin").Cells["Column1"].Value = false;
+                row(name).Cells["Column1"].Value = true;
+                delete.PerformClick();
+                fill.Stop();
+                answer.Stop();
+                Assert.Null(row(name));
+                Assert.Null(login.GetOneByName(name, ""));
+                Assert.NotNull(login.GetOneByName("admin", ""));
             }
         }
     }
