@@ -8,6 +8,7 @@ using System.Data.OleDb;
 using Models;
 using DBUtility;
 using System.IO;
+using System.Globalization;
 
 
 namespace AccessDAL
@@ -273,7 +274,7 @@ namespace AccessDAL
                             case "Double":
                             case "Decimal":
                             case "Boolean":
-                                valueCondition.Append(string.Format("{0},", propertyInfos[i].GetValue(item, null)));
+                                valueCondition.Append(string.Format("{0},", Convert.ToString(propertyInfos[i].GetValue(item, null), CultureInfo.InvariantCulture)));
                                 break;
                             case "String":
                                 valueCondition.Append(string.Format("'{0}',", Convert.ToString(propertyInfos[i].GetValue(item, null)).Replace("'", "''")));
@@ -311,7 +312,7 @@ namespace AccessDAL
                             case "Double":
                             case "Decimal":
                             case "Boolean":
-                                setCondition.Append(string.Format("[{0}]={1},", propertyInfos[i].Name, propertyInfos[i].GetValue(item, null)));
+                                setCondition.Append(string.Format("[{0}]={1},", propertyInfos[i].Name, Convert.ToString(propertyInfos[i].GetValue(item, null), CultureInfo.InvariantCulture)));
                                 break;
                             case "String":
                                 setCondition.Append(string.Format("[{0}]='{1}',", propertyInfos[i].Name, Convert.ToString(propertyInfos[i].GetValue(item, null)).Replace("'", "''")));
