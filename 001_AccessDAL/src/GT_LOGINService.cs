@@ -64,7 +64,7 @@ namespace AccessDAL
                 sql = "SELECT TOP " + pageSize + " " + fields + " FROM ([GT_LOGIN] l LEFT JOIN [GT_DEPARTMENT] d on l.DEPARTMENT_NUMBER=d.DEPARTMENT_NUMBER) LEFT JOIN [GT_ROLE] r on l.ROLE_ID=r.ID WHERE ";
                 if (whereCondition != null && whereCondition.Length > 0)
                 {
-                    sql += whereCondition + " AND ";
+                    sql += "(" + whereCondition + ") AND ";
                 }
                 sql += " l.ID NOT IN (SELECT TOP " + (pageIndex - 1) * pageSize + " l.ID FROM ([GT_LOGIN] l LEFT JOIN [GT_DEPARTMENT] d on l.DEPARTMENT_NUMBER=d.DEPARTMENT_NUMBER) LEFT JOIN [GT_ROLE] r on l.ROLE_ID=r.ID";
                 if (whereCondition != null && whereCondition.Length > 0)
