@@ -391,6 +391,7 @@ namespace Communication
                             if (flag)
                             {
                                 if (_ErrorMsg == "") _ErrorMsg = ErrorMessage.Error9;
+                                close();
                                 return false;
                             }
                         }
@@ -620,6 +621,7 @@ namespace Communication
                             if (flag)
                             {
                                 if (_ErrorMsg == "") _ErrorMsg = ErrorMessage.Error9;
+                                close();
                                 return false;
                             }
                         }
@@ -732,7 +734,15 @@ namespace Communication
                                 }
                                 else
                                 {
-                                    order = new byte[] { Convert.ToByte(DeviceNumber.Substring(0, 2), 16), Convert.ToByte(DeviceNumber.Substring(2, 2), 16) };
+                                    try
+                                    {
+                                        order = new byte[] { Convert.ToByte(DeviceNumber.Substring(0, 2), 16), Convert.ToByte(DeviceNumber.Substring(2, 2), 16) };
+                                    }
+                                    catch
+                                    {
+                                        close();
+                                        throw;
+                                    }
                                 }
                                 if (!write(order, (uint)order.Length))
                                 {
@@ -753,6 +763,7 @@ namespace Communication
                             if (flag)
                             {
                                 if (_ErrorMsg == "") _ErrorMsg = ErrorMessage.Error9;
+                                close();
                                 return false;
                             }
                         }
