@@ -523,6 +523,7 @@ namespace Communication
                         continue;
                     }                    
                 }
+                hidService.close();
                 _ErrorMsg = ErrorMessage.Error23;
                 return false;
             }
