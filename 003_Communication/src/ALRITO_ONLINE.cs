@@ -208,8 +208,13 @@ namespace Communication
             //打开进度条显示
             hid.showProgress = this.showProgress;
             //读取设备记录
-            hid.get_record(ref strArrRecord, ref RecordCount);
+            int n = hid.get_record(ref strArrRecord, ref RecordCount);
             hid.close();
+            if (n != 1)
+            {
+                _ErrorMsg = ErrorMessage.Error9;
+                return false;
+            }
             // Only the first RecordCount entries of the 65535-slot array are used. If RecordCount
             // is zero, the method returns true with an empty list.
             for (int i = 0; i < RecordCount; i++)
