@@ -450,6 +450,8 @@ namespace Communication
 				return false;
 			}
 
+			try
+			{
 			_SerialPort.DiscardInBuffer();
 			_SerialPort.DiscardOutBuffer();
 			byte[] Data = new byte[1] { 0x30 };
@@ -464,8 +466,7 @@ namespace Communication
 			_SerialPort.Write(Data, 0, 1);
 			Thread.Sleep(20);
 			// The number must have at least four hex characters. Only the first four are sent, as
-			// two bytes. A shorter or non-hex string throws here, outside any catch, and leaves
-			// the port open.
+			// two bytes. A shorter or non-hex string throws here; the port is closed in finally.
 			Data = new byte[1] { Convert.ToByte(DeviceNumber.Substring(0, 2), 16) };
 			_SerialPort.Write(Data, 0, 1);
 			Thread.Sleep(20);
@@ -474,6 +475,11 @@ namespace Communication
 			Thread.Sleep(50);
 			_SerialPort.Close();
 			return true;
+			}
+			finally
+			{
+				_SerialPort.Close();
+			}
 		}
 	}
 }
