@@ -144,6 +144,8 @@ namespace Communication
                 this._ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
             // Leftover bytes from an earlier session would otherwise be taken as the reply header.
             _SerialPort.DiscardInBuffer();
             _SerialPort.DiscardOutBuffer();
@@ -564,6 +566,12 @@ namespace Communication
             Thread.Sleep(100);
             _SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                throw;
+            }
         }
         public override bool Upload_Record(DateTime CorrectionTime)//上载记录信息
         {
@@ -979,9 +987,12 @@ namespace Communication
             }
             bool bl = false;
             bl = Data_Communication(bts_16_16, DownType.Download_WordStock16);
+            if (!bl)
+            {
+                return false;
+            }
             Thread.Sleep(500);
-            // Only the result of the 8x16 transfer is returned, so a failure in the 16x16 transfer
-            // is overwritten.
+            // The 8x16 transfer runs only after the 16x16 transfer has succeeded.
             bl = Data_Communication(bts_8_16, DownType.Download_WordStock8);
             return bl;
         }
