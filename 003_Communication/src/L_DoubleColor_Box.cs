@@ -520,7 +520,7 @@ namespace Communication
             {
                 _ErrorMsg = ErrorMessage.Error9;
                 _SerialPort.Close();
-                return _blFlag;
+                return false;
             }
 
             _packFir++;
@@ -602,7 +602,7 @@ namespace Communication
             {
                 _ErrorMsg = ErrorMessage.Error9;
                 _SerialPort.Close();
-                return _blFlag;
+                return false;
             }
             //发三
             _packFir++;
@@ -722,7 +722,7 @@ namespace Communication
             {
                 _ErrorMsg =  ErrorMessage.Error9;
                 _SerialPort.Close();
-                return _blFlag;
+                return false;
             }
             _packFir++;
             //解析出包序为2的命令帧
@@ -1479,7 +1479,21 @@ namespace Communication
                 _Count++;
                 // StringToBytes needs an even-length hex string; a card or fingerprint that is not
                 // hex, or has odd length, throws here.
-                byte[] _stringB = StringToBytes(_msg);//把要发的记录转换成字节
+                byte[] _stringB = null;
+                try
+                {
+                    _stringB = StringToBytes(_msg);//把要发的记录转换成字节
+                }
+                catch
+                {
+                    _stringB = null;
+                }
+                if (_stringB == null || _stringB.Length < 7 * 256 + 218)
+                {
+                    _ErrorMsg = ErrorMessage.Error9;
+                    _SerialPort.Close();
+                    return false;
+                }
                 //发送每个命令
                 //把指纹的记录分8个包发送
                 for (int i = 0; i < 8; i++)
