@@ -39,9 +39,8 @@ namespace Models
             int len;
             int offset = 0;
             len = 1;
-            // The enable byte is read but its value is not kept; a decoded address always gets
-            // enable 1.
-            TransModel.dec_to_int(data, len, offset);
+            // The enable byte is read and kept as the decoded address's enable value.
+            int enable = TransModel.dec_to_int(data, len, offset);
             offset += len;
             len = 4;
             // Four bytes come back as eight uppercase hex digits, leading zeros included.
@@ -56,7 +55,7 @@ namespace Models
             string name = TransModel.asc_to_string(data.Skip(offset).ToArray(), len);
             offset += len;
 
-            Address address = new Address(1, addr, id, card, name);
+            Address address = new Address(enable, addr, id, card, name);
             return address;
         }
 
