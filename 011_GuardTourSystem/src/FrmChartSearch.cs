@@ -246,6 +246,12 @@ namespace GuardTourSystem
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                this.list_user = new List<GT_CHECKPOINT>();
+                this.list_line = new List<GT_LINE>();
+                Messager.Show(e.Error.Message);
+            }
             this.BindComboBox();
             // Saved filter values are applied only after BindComboBox, because setting Text on a
             // DropDownList combo selects a matching item and the items do not exist until the
