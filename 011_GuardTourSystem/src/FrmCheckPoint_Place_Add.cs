@@ -23,6 +23,8 @@ namespace GuardTourSystem
         private ICommService comm;
         private GT_CHECKPOINT result = new GT_CHECKPOINT();
         private string ErrorMsg = "";
+        private bool closePending = false;
+        private DialogResult closeResult = DialogResult.None;
 
         private Boolean F_Reader = true;
         private Hashtable hashText;
@@ -369,6 +371,19 @@ namespace GuardTourSystem
             }
             button3.Text = MultiLanguage.GetText("OPENREADER");
             button3.BackColor = Color.FromArgb(82, 182, 231);
+            // A close that was held back while the loop ran is completed now.
+            if (closePending)
+            {
+                closePending = false;
+                if (Modal)
+                {
+                    DialogResult = closeResult == DialogResult.None ? DialogResult.Cancel : closeResult;
+                }
+                else
+                {
+                    Close();
+                }
+            }
         }
 
         private void FrmCheckPoint_Place_Add_FormClosing(object sender, FormClosingEventArgs e)
@@ -377,6 +392,11 @@ namespace GuardTourSystem
             if (backgroundWorker1.IsBusy)
             {
                 backgroundWorker1.CancelAsync();
+                // The close waits for the loop to end, so comm stays alive while it is in use.
+                closeResult = DialogResult;
+                closePending = true;
+                e.Cancel = true;
+                return;
             }
 
             // comm is null if the form closes before Load has run.
