@@ -269,13 +269,13 @@ namespace GuardTourSystem
                     if (Convert.ToBoolean(this.dataGridView1.Rows[i].Cells["Column1"].Value))
                     {
                         // Rows are matched to list_login by position, which holds while the grid
-                        // is bound straight to the list and no column can be sorted. Hitting a
-                        // checked admin row stops the loop, but checked rows above it have already
-                        // been deleted by then.
+                        // is bound straight to the list and no column can be sorted. A checked
+                        // admin row is skipped with a notice, and the other checked rows are
+                        // still deleted.
                         if (this.list_login[i].Login_Name == "admin")
                         {
                             ShowMessage.Alert(Languages.MultiLanguage.GetText("CANNOTDELADMIN"));
-                            return;
+                            continue;
                         }
                         this.login.DeleteByID(this.list_login[i].id);
                         flag = true;
