@@ -386,9 +386,10 @@ namespace GuardTourSystem
                 return false;
             }
             // The pattern needs one or more digits, so a blank field, signs and decimals all fail.
-            string pattern = "^\\d+$";
+            string pattern = "^[0-9]+$";
+            int parsed;
             Match m = Regex.Match(textBox4.Text.Trim(), pattern);
-            if (!m.Success)
+            if (!m.Success || !int.TryParse(textBox4.Text.Trim(), out parsed))
             {
                 lblError.Text = MultiLanguage.GetText("ERRORTIME_NUMBER");
                 return false;
@@ -403,7 +404,7 @@ namespace GuardTourSystem
                 return false;
             }
             m = Regex.Match(textBox5.Text.Trim(), pattern);
-            if (!m.Success)
+            if (!m.Success || !int.TryParse(textBox5.Text.Trim(), out parsed))
             {
                 lblError.Text = MultiLanguage.GetText("PATROLTIMES_NUMMBER");
                 return false;
