@@ -43,6 +43,7 @@ namespace GuardTourSystem
         private List<View_GT_PATROL_DATA> list_data;
         private bool noVisible = false;
         private int count_Now = 0;
+        private bool closePending = false;
 
         private Hashtable hashText;
         private Cover cover = null;
@@ -467,13 +468,19 @@ namespace GuardTourSystem
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             FrmMain.restorePause = false;
+            if (closePending)
+            {
+                HideCover();
+                Close();
+                return;
+            }
             // Read again here, so the device clock gets the time at the end of the upload rather
             // than at its start.
             DateTime serverTime = patrol_info.GetServerTime();
             bool resultBool = false;
 
-            // The device clock is corrected whatever resultNum is. The 200 ms pauses separate the
-            // device commands and block the UI thread while they last.
+            // Unless the form is closing, the device clock is corrected whatever resultNum is. The
+            // 200 ms pauses separate the device commands and block the UI thread while they last.
             System.Threading.Thread.Sleep(200);
             resultBool = comm.CorrectionTime(serverTime);
             System.Threading.Thread.Sleep(200);
@@ -576,6 +583,10 @@ namespace GuardTourSystem
             if (backgroundWorker1.IsBusy)
             {
                 backgroundWorker1.CancelAsync();
+                // The form closes once the worker has finished.
+                closePending = true;
+                e.Cancel = true;
+                return;
             }
 
             if (comm != null)
@@ -1032,8 +1043,10 @@ namespace GuardTourSystem
                 }
 
                 if (model_CheckPoint_User.Team_ID != null)
-                { model_Team = M_Team.GetByID(model_CheckPoint_User.Team_ID) ?? new GT_TEAM() { Team_Name = MultiLanguage.GetText("NOTHING") }; }
+                { model_Team = M_Team.GetByID(model_CheckPoint_User.Team_ID); }
                 else
+                { model_Team = new GT_TEAM() { Team_Name = MultiLanguage.GetText("NOTHING") }; }
+                if (model_Team == null)
                 { model_Team = new GT_TEAM() { Team_Name = MultiLanguage.GetText("NOTHING") }; }
                 data_temp.User_Number = model_CheckPoint_User.CheckPoint_Card;
                 data_temp.User_Name = model_CheckPoint_User.CheckPoint_Name;
