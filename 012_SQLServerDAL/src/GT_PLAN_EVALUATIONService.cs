@@ -50,8 +50,8 @@ namespace SQLServerDAL
         public List<View_GT_PLAN_EVALUATION> GetViewListByDeptAndPage(string departMent_Number, PlanEvaluationSearchModel search, int pageIndex, int pageSize,out int recordCount)
         {
             string fields = "l.id,l.Plan_StartTime,l.Plan_EndTime,l.Patrol_Time,l.Line_Name,l.Place_Name,l.Bind_User,l.User_Name,l.Bind_Device,l.Device_Name,l.Data_ID,l.Plan_State,l.Stay_Time,l.Bind_Team,l.Team_Name,l.Create_Time,l.Plan_Type,l.Plan_Mode,l.Error_Time,p.Info_ID,(select COUNT(*) from GT_PATROL_EVENT e where p.id=e.Data_ID or p.Info_ID=e.Info_ID) as Event_Count,d.DepartMent_Name";
-            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Plan_StartTime>='{2}' AND l.Plan_StartTime<='{3}'", departMent_Number.Length, departMent_Number, DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
-            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_StartTime>='{2}' AND Plan_StartTime<='{3}'", departMent_Number.Length, departMent_Number, DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
+            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Plan_StartTime>='{2}' AND l.Plan_StartTime<='{3}'", departMent_Number.Length, Quote(departMent_Number), DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
+            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_StartTime>='{2}' AND Plan_StartTime<='{3}'", departMent_Number.Length, Quote(departMent_Number), DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00", DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
             string orderCondition = "l.id";
             if (search!=null)
             {
@@ -125,8 +125,8 @@ namespace SQLServerDAL
                     whereCondition3 = whereCondition3 + string.Format(" AND l.Plan_Mode='{0}'", pm);
                     whereCondition4 = whereCondition4 + string.Format(" AND Plan_Mode='{0}'", pm);
                 }                 
-                whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}'" + whereCondition3, departMent_Number.Length, departMent_Number);
-                whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}'" + whereCondition4, departMent_Number.Length, departMent_Number);
+                whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}'" + whereCondition3, departMent_Number.Length, Quote(departMent_Number));
+                whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}'" + whereCondition4, departMent_Number.Length, Quote(departMent_Number));
                 orderCondition = "l.id";
             }
            
@@ -134,7 +134,7 @@ namespace SQLServerDAL
         }           
         public int GetCountByState(string departMent_Number, ChartSearchModel search, string state)
         {
-            string strWhere = string.Format("DepartMent_Number like '{1}%' AND Plan_StartTime>='{2}' AND Plan_StartTime<='{3}'", departMent_Number.Length, departMent_Number, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+            string strWhere = string.Format("DepartMent_Number like '{1}%' AND Plan_StartTime>='{2}' AND Plan_StartTime<='{3}'", departMent_Number.Length, Quote(departMent_Number), search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
             if (search.Line_Name != "")
             {
                 strWhere = strWhere + string.Format(" AND Line_Name='{0}'", Quote(search.Line_Name));
@@ -149,7 +149,7 @@ namespace SQLServerDAL
         }
         public int GetCountByState(string departMent_Number, MapShowSearchModel search, string state)
         {
-            string strWhere = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_StartTime>='{2}' AND Plan_StartTime<='{3}'", departMent_Number.Length, departMent_Number, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+            string strWhere = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_StartTime>='{2}' AND Plan_StartTime<='{3}'", departMent_Number.Length, Quote(departMent_Number), search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
             if (search.Line_Name != "")
             {
                 strWhere = strWhere + string.Format(" AND Line_Name='{0}'", Quote(search.Line_Name));
@@ -168,7 +168,7 @@ namespace SQLServerDAL
         public GT_PLAN_EVALUATION GetOneByMonitor(string departMent_Number, MapMonitorSearchModel search)
         {
             string fields = "*";
-            string whereCondition = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_StartTime<='{2}' AND Plan_EndTime>='{3}'", departMent_Number.Length, departMent_Number, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            string whereCondition = string.Format("substring(DepartMent_Number,1,{0})='{1}' AND Plan_StartTime<='{2}' AND Plan_EndTime>='{3}'", departMent_Number.Length, Quote(departMent_Number), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             if (search.Line_Name != "")
             {
                 whereCondition = whereCondition + string.Format(" AND Line_Name='{0}'", Quote(search.Line_Name));
