@@ -43,8 +43,8 @@ namespace SQLServerDAL
         public List<View_GT_TEAM> GetViewListByDeptAndPage(string departMent_Number, int pageIndex, int pageSize,out int recordCount)
         {
             string fields = "l.id,l.Team_Name,d.DepartMent_Name";
-            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, departMent_Number);
-            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, departMent_Number);
+            string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, SqlText.Escape(departMent_Number));
+            string whereCondition2 = string.Format("substring(DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, SqlText.Escape(departMent_Number));
             string orderCondition = "l.DepartMent_Number,l.id";
             return SelectViewByPage(fields, whereCondition, whereCondition2, orderCondition, pageIndex, pageSize,out recordCount);
         } 
