@@ -72,7 +72,7 @@ namespace SQLServerDAL
         public List<Models.View_K_CONSOLE> GetViewConsole(string departMent_Number, string cmd)
         {
             string fields = "l.CheckPoint_Name as TerminalName,l.CheckPoint_Card as Lw_TerminalID,'-1' AS Lw_Cmd,'-1' AS Lw_StatusValue ";
-            string whereCondition = string.Format("SUBSTRING(l.DepartMent_Number,1,{0})='{1}' AND l.CheckPoint_Type=0", departMent_Number.Length, departMent_Number);
+            string whereCondition = string.Format("SUBSTRING(l.DepartMent_Number,1,{0})='{1}' AND l.CheckPoint_Type=0", departMent_Number.Length, Quote(departMent_Number));
             string orderCondition = "l.id";
             return SelectView2(fields, whereCondition, orderCondition);
         }
