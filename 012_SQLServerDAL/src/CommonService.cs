@@ -7,6 +7,7 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using System.Reflection;
+using System.Globalization;
 using Models;
 using IDAL;
 using DBUtility;
@@ -256,7 +257,7 @@ namespace SQLServerDAL
                             sb.Append(string.Format("'{0}',", Convert.ToDateTime(propertyInfos[i].GetValue(item, null)).ToString("yyyy-MM-dd HH:mm:ss")));
                             break;
                         default:
-                            sb.Append(string.Format("'{0}',", Convert.ToString(propertyInfos[i].GetValue(item, null)).Replace("'", "''")));
+                            sb.Append(string.Format("'{0}',", Convert.ToString(propertyInfos[i].GetValue(item, null), CultureInfo.InvariantCulture).Replace("'", "''")));
                             break;
                     }
                 }
@@ -289,7 +290,7 @@ namespace SQLServerDAL
                             sb.Append(string.Format("[{0}]='{1}',", propertyInfos[i].Name, Convert.ToDateTime(propertyInfos[i].GetValue(item, null)).ToString("yyyy-MM-dd HH:mm:ss")));
                             break;
                         default:
-                            sb.Append(string.Format("[{0}]='{1}',", propertyInfos[i].Name, Convert.ToString(propertyInfos[i].GetValue(item, null)).Replace("'", "''")));
+                            sb.Append(string.Format("[{0}]='{1}',", propertyInfos[i].Name, Convert.ToString(propertyInfos[i].GetValue(item, null), CultureInfo.InvariantCulture).Replace("'", "''")));
                             break;
                     }
                 }
