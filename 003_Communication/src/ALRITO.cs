@@ -118,8 +118,13 @@ namespace Communication
 
             hidService.open();//打开设备
             hidService.showProgress = this.showProgress;
-            hidService.get_record(ref records, ref iRecordNum);
+            int n = hidService.get_record(ref records, ref iRecordNum);
             hidService.close();
+            if (n != 1)
+            {
+                this._ErrorMsg = ErrorMessage.Error9;
+                return false;
+            }
             DateTime runTime = DateTime.Now;
             for (int i = 0; i < iRecordNum; i++)
             {

@@ -121,8 +121,13 @@ namespace Communication
 
             hid.open();
             hid.showProgress = this.showProgress;
-            hid.get_record(ref recordsString, ref recordCount);
+            int n = hid.get_record(ref recordsString, ref recordCount);
             hid.close();
+            if (n != 1)
+            {
+                _ErrorMsg = ErrorMessage.Error9;
+                return false;
+            }
 
             // Each record string is laid out as yymmddhhmmss in characters 2–13, the sign id in
             // 14–21, the user id in 22–29 and the club id in 30–31.

@@ -90,8 +90,13 @@ namespace Communication
             
             server.open();
             server.showProgress = this.showProgress;
-            server.get_record(ref record, ref num);
+            int n = server.get_record(ref record, ref num);
             server.close();
+            if (n != 1)
+            {
+                this._ErrorMsg = this.ErrorMessage.Error9;
+                return false;
+            }
 
             string TimeString = "";
             DateTime Time = System.DateTime.Now;

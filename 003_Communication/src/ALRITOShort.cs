@@ -58,8 +58,13 @@ namespace Communication
             hidService.close();
             hidService.open();
             hidService.showProgress = showProgress;
-            hidService.get_record(ref TimeArray, ref nNumber);
+            int n = hidService.get_record(ref TimeArray, ref nNumber);
             hidService.close();
+            if (n != 1)
+            {
+                _ErrorMsg = ErrorMessage.Error9;
+                return false;
+            }
 
             DateTime _DownTime = DateTime.Now;
             // Record text layout: characters 2–13 are yyMMddHHmmss and characters 14–21 are the

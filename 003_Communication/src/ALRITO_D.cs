@@ -91,8 +91,13 @@ namespace Communication
             hidService.close();
             hidService.open();
             hidService.showProgress = showProgress;
-            hidService.get_record(ref TimeArray, ref nNumber);
+            int n = hidService.get_record(ref TimeArray, ref nNumber);
             hidService.close();
+            if (n != 1)
+            {
+                _ErrorMsg = ErrorMessage.Error9;
+                return false;
+            }
             DateTime _DownTime = DateTime.Now;
             // Record text layout: characters 2–13 are yyMMddHHmmss, 14–21 the checkpoint code,
             // 22–29 the staff card code, and 30–31 the club id. Each entry must therefore be at
