@@ -40,9 +40,8 @@ namespace Models
             int len;
             int offset = 0;
             len = 1;
-            // The enable byte is read but its value is not kept; a decoded user always gets enable
-            // 1.
-            TransModel.dec_to_int(data, len, offset);
+            // The enable byte is read and kept as the decoded user's enable value.
+            int enable = TransModel.dec_to_int(data, len, offset);
             offset += len;
             len = 4;
             // id and card come back as eight uppercase hex digits each, leading zeros kept.
@@ -56,7 +55,7 @@ namespace Models
             string name = TransModel.asc_to_string(data.Skip(offset).ToArray(), len);
             offset += len;
 
-            User user = new User(1, addr, id, card, name);
+            User user = new User(enable, addr, id, card, name);
             return user;
         }
 
