@@ -212,11 +212,12 @@ namespace GuardTourSystem
             }
             else
             {
-                // Digits only, so signs, spaces and decimal points are rejected before
-                // Convert.ToInt32 in button1_Click.
+                // Digits only, within an int, so signs, spaces, decimal points and overflow are
+                // rejected before Convert.ToInt32 in button1_Click.
                 string pattern = @"^[0-9]+$";
+                int parsed;
                 Match match = Regex.Match(textBoxNumber.Text.Trim(), pattern);
-                if (!match.Success)
+                if (!match.Success || !int.TryParse(textBoxNumber.Text.Trim(), out parsed))
                 {
                     lblError.Text = MultiLanguage.GetText("PLACENUMBER_NUMBER");
                     return false;
