@@ -35,6 +35,9 @@ namespace GuardTourSystem.Tests
             int count;
             View_GT_LOGIN last = login.GetViewListByDeptAndPage("01", 2, 2, out count).Single();
             Assert.Equal(new object[] { 3, "c", "D0102", "操作员" }, new object[] { count, last.Login_Name, last.DepartMent_Name, last.Role_Name });
+            // The accounts an administrator sees: the own row comes through an OR, and page 2
+            // repeats none of page 1.
+            Assert.Equal(new[] { "c" }, login.GetViewListByDeptAndPage("admin", 1, "01", 2, 2, out count).Select(l => l.Login_Name));
 
             ICommonManager<GT_SYSTEM> system = BLLFactory.GetCommonManager<GT_SYSTEM>();
             Assert.Equal(DateTime.Today, system.GetAll().Single().Plan_Create_Time);

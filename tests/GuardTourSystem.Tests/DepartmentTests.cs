@@ -128,7 +128,7 @@ namespace GuardTourSystem.Tests
                 Assert.Equal(MultiLanguage.GetText("EXISTLOGINNAME"), error);
                 row("admin").Cells["Column1"].Value = true;
                 delete.PerformClick();
-                row("admin").Cells["Column1"].Value = false;
+                // admin stays checked: the other checked account is deleted all the same.
                 row(name).Cells["Column1"].Value = true;
                 delete.PerformClick();
                 fill.Stop();
