@@ -576,7 +576,7 @@ namespace Communication
             {
                 _ErrorMsg = ErrorMessage.Error9;
                 _SerialPort.Close();
-                return _blFlag;
+                return false;
             }
             ReadBytes(_bytesgo.Length);
             Thread.Sleep(200);
@@ -622,7 +622,7 @@ namespace Communication
             {
                 _ErrorMsg = ErrorMessage.Error9;
                 _SerialPort.Close();
-                return _blFlag;
+                return false;
             }
             ReadBytes(_bytesgo.Length);
             Thread.Sleep(200);
@@ -742,7 +742,7 @@ namespace Communication
             {
                 _ErrorMsg = ErrorMessage.Error9;
                 _SerialPort.Close();
-                return _blFlag;
+                return false;
             }
             ReadBytes(_bytesgo.Length);
             Thread.Sleep(200);
@@ -797,7 +797,7 @@ namespace Communication
             {
                 _ErrorMsg = ErrorMessage.Error9;
                 _SerialPort.Close();
-                return _blFlag;
+                return false;
             }
             ReadBytes(_bytesgo.Length);
             Thread.Sleep(200);
