@@ -32,6 +32,10 @@ namespace GuardTourSystem.Tests
                 form.Controls["textBox4"].Text = "x";
                 ((Button)form.Controls["button1"]).PerformClick();
                 Assert.Equal(MultiLanguage.GetText("ERRORTIME_NUMBER"), form.Controls["lblError"].Text);
+                // Digits past what an int holds are refused the same way, not thrown on at saving.
+                form.Controls["textBox4"].Text = "99999999999";
+                ((Button)form.Controls["button1"]).PerformClick();
+                Assert.Equal(MultiLanguage.GetText("ERRORTIME_NUMBER"), form.Controls["lblError"].Text);
                 form.Controls["textBox4"].Text = "10";
                 form.Controls["textBox5"].Text = "2";
                 ((RadioButton)form.Controls.Find("radioButton2", true)[0]).Checked = true;
