@@ -104,16 +104,14 @@ namespace DBUtility
             cmd.CommandTimeout = 60;
             // This returns the first column of the first row. It is null when there are no rows
             // and DBNull when that column holds a null.
-            object ol = cmd.ExecuteScalar();
-            return ol;
+            return cmd.ExecuteScalar();
         }
         public int ExcuteCommand(string strSQL)
         {
             OleDbCommand cmd = Conn.CreateCommand();
             cmd.CommandText = strSQL;
             cmd.CommandTimeout = 60;
-            int ol = cmd.ExecuteNonQuery();
-            return ol;
+            return cmd.ExecuteNonQuery();
         }
 
         public DataSet GetDataSet(string strSQL)
@@ -147,8 +145,7 @@ namespace DBUtility
         public object ExcuteScalar(string strSQL, params OleDbParameter[] values)
         {
             OleDbCommand cmd = PrepareCommand(strSQL, values);
-            object ol = cmd.ExecuteScalar();
-            return ol;
+            return cmd.ExecuteScalar();
         }
         /// <summary>
         /// Builds a text command on the shared connection with the same 60-second timeout. Calling

@@ -55,8 +55,7 @@ namespace Models
             string name = TransModel.asc_to_string(data.Skip(offset).ToArray(), len);
             offset += len;
 
-            Address address = new Address(enable, addr, id, card, name);
-            return address;
+            return new Address(enable, addr, id, card, name);
         }
 
         /// <summary>

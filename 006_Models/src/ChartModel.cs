@@ -46,7 +46,7 @@ namespace Models
                     {
                         // Rate is on-time over all three counts, rounded to 2 places; 3 on time, 1
                         // missed, 0 wrong gives 75%.
-                        return Math.Round((double.Parse(OnTime_Count.ToString()) / (double.Parse(Convert.ToString(OnTime_Count + Miss_Count + Error_Count)))) * 100, 2) + "%";
+                        return Math.Round(((double)OnTime_Count / (OnTime_Count + Miss_Count + Error_Count)) * 100, 2) + "%";
                     }
 
                 }

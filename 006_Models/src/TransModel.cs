@@ -133,8 +133,7 @@ namespace Models
         public static string asc_to_string(byte[] data, int len)
         {
             // Trailing NULs from asc_to_byte padding are trimmed.
-            string s = Encoding.GetEncoding("gb2312").GetString(data, 0, len).TrimEnd(char.MinValue);
-            return s;
+            return Encoding.GetEncoding("gb2312").GetString(data, 0, len).TrimEnd(char.MinValue);
         }
     }
 }

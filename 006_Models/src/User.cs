@@ -55,8 +55,7 @@ namespace Models
             string name = TransModel.asc_to_string(data.Skip(offset).ToArray(), len);
             offset += len;
 
-            User user = new User(enable, addr, id, card, name);
-            return user;
+            return new User(enable, addr, id, card, name);
         }
 
         /// <summary>
