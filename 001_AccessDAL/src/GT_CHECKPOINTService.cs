@@ -310,9 +310,9 @@ namespace AccessDAL
             // After a checkpoint is removed, every higher number of the same department and type
             // moves down one to close the gap. Example: deleting 3 out of 1 to 5 makes 4 and 5
             // into 3 and 4.
-            string name="CheckPoint_Number=CheckPoint_Number-1";
+            string setCondition="CheckPoint_Number=CheckPoint_Number-1";
             string whereCondition = string.Format("DepartMent_Number='{0}' AND CheckPoint_Type='{1}' AND CheckPoint_Number>{2}", SqlText(departMent_Number),SqlText(type),number);
-            return Update(name, whereCondition);
+            return Update(setCondition, whereCondition);
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace AccessDAL
         /// <returns></returns>
         public GT_CHECKPOINT GetOneByTypeAndDeptAndNumber(string type,string dept_number,string number)
         {
-            if (number == null || Convert.ToString(number) == "")
+            if (number == null || number == "")
             {
                 number = "-1";
             }
@@ -386,9 +386,9 @@ namespace AccessDAL
         {
             // When a map goes away its checkpoints lose the map link and the GPS position
             // together, because the coordinates only had meaning on that map.
-            string name = "Map_ID=NULL,GPS_Longitude=NULL,GPS_Latitude=NULL";
+            string setCondition = "Map_ID=NULL,GPS_Longitude=NULL,GPS_Latitude=NULL";
             string whereCondition = string.Format("Map_ID={0}",mapID);
-            return Update(name, whereCondition);
+            return Update(setCondition, whereCondition);
         }
 
         #endregion

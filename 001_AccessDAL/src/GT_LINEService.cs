@@ -86,9 +86,9 @@ namespace AccessDAL
         public List<View_GT_LINE> GetViewListByDeptAndPage(string departMent_Number, int pageIndex, int pageSize, out int recordCount)
         {
             string fields = "l.id,l.Line_Name,COUNT(e.Place_ID) as Place_Count,d.DepartMent_Name,l.DepartMent_Number";
-            string whereCondition = string.Format("MID(l.DepartMent_Number,1,{0})='{1}'", departMent_Number.Length.ToString(),departMent_Number.Replace("'", "''"));
+            string whereCondition = string.Format("MID(l.DepartMent_Number,1,{0})='{1}'", departMent_Number.Length,departMent_Number.Replace("'", "''"));
             string groupbyCondition = " GROUP BY l.id,l.Line_Name,l.DepartMent_Number,d.DepartMent_Name";
-            string whereCondition2 = string.Format("MID(DepartMent_Number,1,{0})='{1}'", departMent_Number.Length.ToString(), departMent_Number.Replace("'", "''"));
+            string whereCondition2 = string.Format("MID(DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, departMent_Number.Replace("'", "''"));
             string orderCondition = "l.DepartMent_Number,l.id";
 
             return SelectViewByPage(fields, whereCondition, whereCondition2, orderCondition, pageIndex, pageSize, out recordCount,groupbyCondition);

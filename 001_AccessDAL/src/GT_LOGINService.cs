@@ -108,8 +108,8 @@ namespace AccessDAL
         public List<View_GT_LOGIN> GetViewListByDeptAndPage(string departMent_Number, int pageIndex, int pageSize, out int recordCount)
         {
             string fields = "l.id,l.Login_Name,l.Login_Password,l.Other_ID,l.DepartMent_Number,l.Login_State,d.DepartMent_Name,l.Role_ID,r.Role_Name,r.Role_Page";
-            string whereCondition = string.Format("MID(l.DepartMent_Number,1,{0})='{1}'", departMent_Number.Length.ToString(),departMent_Number.Replace("'", "''"));
-            string whereCondition2 = string.Format("MID(DepartMent_Number,1,{0})='{1}'", departMent_Number.Length.ToString(), departMent_Number.Replace("'", "''"));
+            string whereCondition = string.Format("MID(l.DepartMent_Number,1,{0})='{1}'", departMent_Number.Length,departMent_Number.Replace("'", "''"));
+            string whereCondition2 = string.Format("MID(DepartMent_Number,1,{0})='{1}'", departMent_Number.Length, departMent_Number.Replace("'", "''"));
             string orderCondition = "l.DepartMent_Number,l.id";
 
             return SelectViewByPage(fields, whereCondition,whereCondition2, orderCondition, pageIndex, pageSize, out recordCount);

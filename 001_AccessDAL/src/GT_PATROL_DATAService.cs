@@ -114,7 +114,7 @@ namespace AccessDAL
             {
                 string sWhereCondition = "";
                 string sWhereCondition1 = "";
-                string orderField = "";
+                string timeField = "";
                 string orderCondition1 = "";
 
                 // Search_Type and Order_Type hold localized display text, so they are compared
@@ -129,15 +129,15 @@ namespace AccessDAL
 
                 if (search.Search_Type == byPatrolTime)
                 {
-                    orderField = "Patrol_Time";
+                    timeField = "Patrol_Time";
                 }
                 else if (search.Search_Type == byCreateTime)
                 {
-                    orderField = "Create_Time";
+                    timeField = "Create_Time";
                 }
                 else
                 {
-                    orderField = "Create_Time";
+                    timeField = "Create_Time";
                 }
 
                 if (search.Order_Type == byPatrolTimeASC)
@@ -163,17 +163,17 @@ namespace AccessDAL
                     orderCondition1 = "l.Create_Time,l.id";
                 }
 
-                // orderField chooses which time column the StartTime/EndTime range filters on;
+                // timeField chooses which time column the StartTime/EndTime range filters on;
                 // both bounds are inclusive.
-                sWhereCondition = string.Format(@" AND l.{0}>=#{1}# AND l.{2}<=#{3}#", orderField, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), orderField, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
-                sWhereCondition1 = string.Format(@" AND {0}>=#{1}# AND {2}<=#{3}#", orderField, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), orderField, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                sWhereCondition = string.Format(@" AND l.{0}>=#{1}# AND l.{2}<=#{3}#", timeField, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), timeField, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                sWhereCondition1 = string.Format(@" AND {0}>=#{1}# AND {2}<=#{3}#", timeField, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), timeField, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
 
                 if (Languages.MultiLanguage.culture == "th-TH")
                 {
                     if (search.Search_Type == byPatrolTime)
                     {
-                        sWhereCondition = string.Format(@" AND l.{0}>='{1}' AND l.{2}<='{3}'", orderField, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), orderField, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
-                        sWhereCondition1 = string.Format(@" AND {0}>='{1}' AND {2}<='{3}'", orderField, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), orderField, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                        sWhereCondition = string.Format(@" AND l.{0}>='{1}' AND l.{2}<='{3}'", timeField, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), timeField, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                        sWhereCondition1 = string.Format(@" AND {0}>='{1}' AND {2}<='{3}'", timeField, search.StartTime.ToString("yyyy-MM-dd HH:mm:ss"), timeField, search.EndTime.ToString("yyyy-MM-dd HH:mm:ss"));
                     }
                     else if (search.Search_Type == byCreateTime)
                     {
@@ -181,8 +181,8 @@ namespace AccessDAL
                         // 543, turning a Thai Buddhist-era year into a Gregorian one. For example,
                         // 2567 becomes 2024. The Patrol_Time branch keeps the year and uses quoted
                         // strings.
-                        sWhereCondition = string.Format(@" AND l.{0}>=#{1}# AND l.{2}<=#{3}#", orderField, search.StartTime.AddYears(-543).ToString("yyyy-MM-dd HH:mm:ss"), orderField, search.EndTime.AddYears(-543).ToString("yyyy-MM-dd HH:mm:ss"));
-                        sWhereCondition1 = string.Format(@" AND {0}>=#{1}# AND {2}<=#{3}#", orderField, search.StartTime.AddYears(-543).ToString("yyyy-MM-dd HH:mm:ss"), orderField, search.EndTime.AddYears(-543).ToString("yyyy-MM-dd HH:mm:ss"));
+                        sWhereCondition = string.Format(@" AND l.{0}>=#{1}# AND l.{2}<=#{3}#", timeField, search.StartTime.AddYears(-543).ToString("yyyy-MM-dd HH:mm:ss"), timeField, search.EndTime.AddYears(-543).ToString("yyyy-MM-dd HH:mm:ss"));
+                        sWhereCondition1 = string.Format(@" AND {0}>=#{1}# AND {2}<=#{3}#", timeField, search.StartTime.AddYears(-543).ToString("yyyy-MM-dd HH:mm:ss"), timeField, search.EndTime.AddYears(-543).ToString("yyyy-MM-dd HH:mm:ss"));
                     }
                 }
 
@@ -299,9 +299,7 @@ namespace AccessDAL
             {
                 whereCondition = string.Format("Patrol_Time<='{0}'", time.ToString("yyyy-MM-dd HH:mm:ss"));
             }
-            // The second condition is empty, so only whereCondition applies.
-            string whereCondition1 = "";
-            return GetCount(whereCondition, whereCondition1);
+            return GetCount(whereCondition, "");
         }
 
         /// <summary>

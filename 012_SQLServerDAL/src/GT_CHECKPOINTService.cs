@@ -31,12 +31,10 @@ namespace SQLServerDAL
 			if (orderCondition!=null && orderCondition.Length>0){
 				sql+=" ORDER BY "+orderCondition;
 			}
-            List<View_GT_CHECKPOINT> ds = new List<View_GT_CHECKPOINT>();
             using (SqlDataReader reader = helper.GetDataReader(sql))
             {
-                ds = ReaderToObjects<View_GT_CHECKPOINT>(reader);
+                return ReaderToObjects<View_GT_CHECKPOINT>(reader);
             }
-            return ds;
 
 
         }
@@ -141,8 +139,7 @@ namespace SQLServerDAL
             string orderCondition = "";
             // MAX over zero rows still returns one row, so how an empty department maps to
             // CheckPoint_Number depends on ReaderToObjects.
-            GT_CHECKPOINT gt_DEVICE = Select(fields, whereCondition, orderCondition).FirstOrDefault();
-            return gt_DEVICE.CheckPoint_Number;
+            return Select(fields, whereCondition, orderCondition).FirstOrDefault().CheckPoint_Number;
         }
 
         //获取该部门的点位
@@ -195,11 +192,11 @@ namespace SQLServerDAL
         //指定部门的点位编号自动减一
         public int UpdateNumber(string departMent_Number, int number, string type)
         {
-            string fields = "CheckPoint_Number=CheckPoint_Number-1";
+            string setCondition = "CheckPoint_Number=CheckPoint_Number-1";
             // Numbers above the given one shift down by one, closing the gap after a deletion; the
             // caller must remove the row first.
             string whereCondition = string.Format("DepartMent_Number='{0}' AND CheckPoint_Type='{1}' AND CheckPoint_Number>'{2}'", SqlText.Escape(departMent_Number), SqlText.Escape(type), number);
-            return Update(fields, whereCondition);
+            return Update(setCondition, whereCondition);
         }
 
         //获取该部门的点位，关联地图显示
@@ -223,9 +220,9 @@ namespace SQLServerDAL
         public int UpdateMapID(int mapID)
         {
             // Detaching a map also clears the coordinates, since they were relative to that map.
-            string fields = "Map_ID=NULL,GPS_Longitude=NULL,GPS_Latitude=NULL";
+            string setCondition = "Map_ID=NULL,GPS_Longitude=NULL,GPS_Latitude=NULL";
             string whereCondition = string.Format("Map_ID='{0}'", mapID);
-            return Update(fields, whereCondition);
+            return Update(setCondition, whereCondition);
         }
 
         //根据卡号查询点位
@@ -241,7 +238,7 @@ namespace SQLServerDAL
         public GT_CHECKPOINT GetOneByTypeAndDeptAndNumber(string type, string dept_number, string number)
         {
             // A missing number becomes -1 so the query still runs and matches nothing real.
-            if (number == null || Convert.ToString(number) == "")
+            if (number == null || number == "")
             {
                 number = "-1";
             }

@@ -31,12 +31,10 @@ namespace SQLServerDAL
             {
                 sql += " ORDER BY " + orderCondition;
             }
-            List<View_GT_DEVICE> ds = new List<View_GT_DEVICE>();
             using (SqlDataReader reader = helper.GetDataReader(sql))
             {
-                ds = ReaderToObjects<View_GT_DEVICE>(reader);
+                return ReaderToObjects<View_GT_DEVICE>(reader);
             }
-            return ds;
 
 
         }

@@ -61,8 +61,7 @@ namespace SQLServerDAL
             string orderCondition = "";
             // MAX over zero rows still yields one row, so a line with no stops depends on how
             // ReaderToObjects maps the null.
-            GT_LINE_EXTD gt_ice = Select(fields, whereCondition, orderCondition).FirstOrDefault();
-            return gt_ice.Line_Order;
+            return Select(fields, whereCondition, orderCondition).FirstOrDefault().Line_Order;
 
         }
 

@@ -16,11 +16,11 @@ namespace SQLServerDAL
         /// <returns></returns>
         public override List<GT_PAGE> GetAll()
         {
-            string flag1 = MultiLanguage.GetText("GUIDESET");
-            string flag2 = MultiLanguage.GetText("ROLESET");
-            string flag3 = MultiLanguage.GetText("DOWNLOADSET");
+            string guideset = MultiLanguage.GetText("GUIDESET");
+            string roleset = MultiLanguage.GetText("ROLESET");
+            string downloadset = MultiLanguage.GetText("DOWNLOADSET");
             string fields = "text";
-            string whereCondition = "nid<>0 and text not in ('" + SqlText.Escape(flag1) + "','" + SqlText.Escape(flag2) + "','" + SqlText.Escape(flag3) + "')";//不添加引导页权限
+            string whereCondition = "nid<>0 and text not in ('" + SqlText.Escape(guideset) + "','" + SqlText.Escape(roleset) + "','" + SqlText.Escape(downloadset) + "')";//不添加引导页权限
             string orderCondition = "nid,sx";
             return Select(fields, whereCondition, orderCondition);
         }

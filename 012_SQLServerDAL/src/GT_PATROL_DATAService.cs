@@ -75,17 +75,17 @@ namespace SQLServerDAL
                 string whereC = "";
                 string timeType = "";
                 string orderType = "";
-                string flag1 = MultiLanguage.GetText("BYPATROLTIME");
-                string flag2 = MultiLanguage.GetText("BYCREATETIME");
-                string flag3 = MultiLanguage.GetText("PATROLTIMEASC");
-                string flag4 = MultiLanguage.GetText("PATROLTIMEDESC");
-                string flag5 = MultiLanguage.GetText("CREATETIMEASC");
-                string flag6 = MultiLanguage.GetText("CREATETIMEDESC");
-                if (search.Search_Type == flag1)
+                string byPatrolTime = MultiLanguage.GetText("BYPATROLTIME");
+                string byCreateTime = MultiLanguage.GetText("BYCREATETIME");
+                string byPatrolTimeASC = MultiLanguage.GetText("PATROLTIMEASC");
+                string byPatrolTimeDESC = MultiLanguage.GetText("PATROLTIMEDESC");
+                string byCreateTimeASC = MultiLanguage.GetText("CREATETIMEASC");
+                string byCreateTimeDESC = MultiLanguage.GetText("CREATETIMEDESC");
+                if (search.Search_Type == byPatrolTime)
                 {
                     timeType = "Patrol_Time";
                 }
-                else if (search.Search_Type == flag2)
+                else if (search.Search_Type == byCreateTime)
                 {
                     timeType = "Create_Time";
                 }
@@ -93,19 +93,19 @@ namespace SQLServerDAL
                 {
                     timeType = "Patrol_Time";
                 }
-                if (search.Order_Type == flag3)
+                if (search.Order_Type == byPatrolTimeASC)
                 {
                     orderType = "Patrol_Time";
                 }
-                else if (search.Order_Type == flag4)
+                else if (search.Order_Type == byPatrolTimeDESC)
                 {
                     orderType = "Patrol_Time DESC";
                 }
-                else if (search.Order_Type == flag5)
+                else if (search.Order_Type == byCreateTimeASC)
                 {
                     orderType = "Create_Time";
                 }
-                else if (search.Order_Type == flag6)
+                else if (search.Order_Type == byCreateTimeDESC)
                 {
                     orderType = "Create_Time DESC";
                 }
@@ -190,8 +190,7 @@ namespace SQLServerDAL
         public int GetCountByTime(DateTime time)
         {
             string whereCondition = string.Format("Patrol_Time<='{0}'", time.ToString("yyyy-MM-dd HH:mm:ss"));
-            string whereCondition2 = "";
-            return GetCount(whereCondition, whereCondition2);
+            return GetCount(whereCondition, "");
         }
         /// <summary>
         /// 清除之前的数据

@@ -64,24 +64,24 @@ namespace SQLServerDAL
         /// <returns></returns>
         public List<View_GT_PLAN> GetViewListByDeptAndPage(string departMent_Number,int type, int pageIndex, int pageSize, out int recordCount)
         {
-            string flag = SqlText.Escape(MultiLanguage.GetText("NOTHING_"));
+            string unknowstring = SqlText.Escape(MultiLanguage.GetText("NOTHING_"));
             string fields = "*";
             switch(type)
             {
                 case 0:
-                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,ISNULL(u.CheckPoint_Name,'" + flag + "') as User_Name,ISNULL(v.Device_Name,'"+flag+"') as Device_Name";
+                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,ISNULL(u.CheckPoint_Name,'" + unknowstring + "') as User_Name,ISNULL(v.Device_Name,'"+unknowstring+"') as Device_Name";
                     break;
                 case 1:
-                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,c.Class_Name,ISNULL(u.CheckPoint_Name,'" + flag + "') as User_Name,ISNULL(v.Device_Name,'" + flag + "') as Device_Name";
+                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,c.Class_Name,ISNULL(u.CheckPoint_Name,'" + unknowstring + "') as User_Name,ISNULL(v.Device_Name,'" + unknowstring + "') as Device_Name";
                     break;
                 case 2:
-                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,l.Excute_Week,ISNULL(u.CheckPoint_Name,'" + flag + "') as User_Name,ISNULL(v.Device_Name,'" + flag + "') as Device_Name";
+                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,l.Excute_Week,ISNULL(u.CheckPoint_Name,'" + unknowstring + "') as User_Name,ISNULL(v.Device_Name,'" + unknowstring + "') as Device_Name";
                     break;
                 case 3:
-                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,l.Start_Date,l.Excute_Cycle,l.Rest_Cycle,ISNULL(u.CheckPoint_Name,'" + flag + "') as User_Name,ISNULL(v.Device_Name,'" + flag + "') as Device_Name";
+                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,l.Start_Date,l.Excute_Cycle,l.Rest_Cycle,ISNULL(u.CheckPoint_Name,'" + unknowstring + "') as User_Name,ISNULL(v.Device_Name,'" + unknowstring + "') as Device_Name";
                     break;
                 case 4:
-                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,ISNULL(u.CheckPoint_Name, '" + flag + "') as User_Name,ISNULL(v.Device_Name, '" + flag + "') as Device_Name,l.DepartMent_Number,l.Excute_Times";
+                    fields = "l.id,i.Line_Name,l.Plan_StartTime,l.Plan_EndTime,l.Plan_Type,l.Plan_Mode,l.Error_Time,d.DepartMent_Name,ISNULL(u.CheckPoint_Name, '" + unknowstring + "') as User_Name,ISNULL(v.Device_Name, '" + unknowstring + "') as Device_Name,l.DepartMent_Number,l.Excute_Times";
                     break;
             }
             string whereCondition = string.Format("substring(l.DepartMent_Number,1,{0})='{1}' AND l.Plan_Mode='{2}'", departMent_Number.Length, SqlText.Escape(departMent_Number), type);

@@ -144,8 +144,7 @@ namespace SQLServerDAL
                 strWhere = strWhere + string.Format(" AND (User_Name='{0}' OR Bind_User='{1}')", Quote(search.User_Name), Quote(search.User_Name));
             }
             strWhere = strWhere + string.Format(" AND Plan_State='{0}'", Quote(state));
-            string strWhere2 = "";
-            return GetCount(strWhere, strWhere2);
+            return GetCount(strWhere, "");
         }
         public int GetCountByState(string departMent_Number, MapShowSearchModel search, string state)
         {
@@ -162,8 +161,7 @@ namespace SQLServerDAL
             {
                 strWhere = strWhere + string.Format(" AND Plan_State='{0}'", Quote(state));
             }           
-            string strWhere2 = "";
-            return GetCount(strWhere, strWhere2);
+            return GetCount(strWhere, "");
         }
         public GT_PLAN_EVALUATION GetOneByMonitor(string departMent_Number, MapMonitorSearchModel search)
         {
@@ -183,8 +181,7 @@ namespace SQLServerDAL
         public int GetCountByTime(DateTime time)
         {
             string strWhere = string.Format("Plan_EndTime<='{0}'", time.ToString("yyyy-MM-dd HH:mm:ss"));
-            string strWhere2 = "";
-            return GetCount(strWhere, strWhere2);
+            return GetCount(strWhere, "");
         }
         public int DeleteDataByTime(DateTime? start, DateTime end)
         {

@@ -11,8 +11,7 @@ namespace SQLServerDAL
         public int GetCountByTime(DateTime time)
         {
             string strWhere = string.Format("patrol_time<='{0}'", time.ToString("yyyyMMddHHmmss"));
-            string strWhere2 = "";
-            return GetCount(strWhere, strWhere2);
+            return GetCount(strWhere, "");
         }
         public int DeleteDataByTime(DateTime? start,DateTime end)
         {

@@ -278,7 +278,7 @@ namespace System.Data.OleDb
         /// <summary>Jet hands back Long columns, counts and @@IDENTITY as Int32.</summary>
         public static object Value(object v)
         {
-            return v is long && (long)v >= int.MinValue && (long)v <= int.MaxValue ? (object)(int)(long)v : v;
+            return v is long && (long)v >= int.MinValue && (long)v <= int.MaxValue ? (int)(long)v : v;
         }
 
         static DateTime? Iso8601(object v)
