@@ -296,18 +296,18 @@ namespace Languages
         /// <param name="hashText"></param>
         private static void SubStatusStripItem(ToolStripItemCollection controls, Hashtable hashText)
         {
-            foreach (ToolStripItem sin in controls)
+            foreach (ToolStripItem item in controls)
             {
                 // Items whose text is "|" keep their text unchanged. Status strip drop-downs are
                 // not searched.
-                if (sin.Text != "|")
+                if (item.Text != "|")
                 {
-                    if (hashText.Contains(sin.Name.ToLower()))
+                    if (hashText.Contains(item.Name.ToLower()))
                     {
-                        sin.Text = (string)hashText[sin.Name.ToLower()];
+                        item.Text = (string)hashText[item.Name.ToLower()];
                         if (f != null)
                         {
-                            sin.Font = f;
+                            item.Font = f;
                         }
                     }
                 }
@@ -320,23 +320,23 @@ namespace Languages
         /// <param name="hashText"></param>
         private static void SubToolStripItem(ToolStripItemCollection controls, Hashtable hashText)
         {
-            foreach (ToolStripItem sin in controls)
+            foreach (ToolStripItem item in controls)
             {
-                if (sin.Text != "|")
+                if (item.Text != "|")
                 {
                     // The exact type is compared, so only plain drop-down buttons are searched
                     // recursively.
-                    if (sin.GetType() == typeof(ToolStripDropDownButton))
+                    if (item.GetType() == typeof(ToolStripDropDownButton))
                     {
-                        ToolStripDropDownButton ss = (ToolStripDropDownButton)sin;
+                        ToolStripDropDownButton ss = (ToolStripDropDownButton)item;
                         SubToolStripItem(ss.DropDownItems, hashText);
                     }
-                    if (hashText.Contains(sin.Name.ToLower()))
+                    if (hashText.Contains(item.Name.ToLower()))
                     {
-                        sin.Text = (string)hashText[sin.Name.ToLower()];
+                        item.Text = (string)hashText[item.Name.ToLower()];
                         if (f != null)
                         {
-                            sin.Font = f;
+                            item.Font = f;
                         }
                     }
                 }

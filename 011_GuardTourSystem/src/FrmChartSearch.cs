@@ -202,8 +202,8 @@ namespace GuardTourSystem
             this.dateTimePicker1.Value = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00");
             this.dateTimePicker2.Value = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59");
             // Both managers must exist before RunWorkerAsync, because DoWork uses them.
-            this.checkpoint = (IGT_CHECKPOINTManager)(object)BLL_Factory.BLLFactory.GetCommonManager<GT_CHECKPOINT>();
-            this.line = (IGT_LINEManager)(object)BLL_Factory.BLLFactory.GetCommonManager<GT_LINE>();
+            this.checkpoint = (IGT_CHECKPOINTManager)BLL_Factory.BLLFactory.GetCommonManager<GT_CHECKPOINT>();
+            this.line = (IGT_LINEManager)BLL_Factory.BLLFactory.GetCommonManager<GT_LINE>();
             this.backgroundWorker1.RunWorkerAsync();
         }
 
@@ -241,7 +241,7 @@ namespace GuardTourSystem
             // in the completed handler on the UI thread. Only checkpoints of type "1" are loaded
             // for the person list.
             this.list_user = this.checkpoint.GetListByTypeAndDept(this.department.DepartMent_Number, "1");
-            this.list_line = ((ICommonManager<GT_LINE>)this.line).GetListByDept(this.department.DepartMent_Number);
+            this.list_line = this.line.GetListByDept(this.department.DepartMent_Number);
         }
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -125,9 +125,9 @@ namespace GuardTourSystem
 
             // The proposed number is the highest existing type "0" number in this department plus
             // one. For example, a maximum of 7 proposes 8. The user may still edit it.
-            int result1 = checkPoint.GetMaxNumberByTypeAndDept(result.DepartMent_Number, "0");
-            result1++;
-            textBoxNumber.Text = result1.ToString();
+            int nextNumber = checkPoint.GetMaxNumberByTypeAndDept(result.DepartMent_Number, "0");
+            nextNumber++;
+            textBoxNumber.Text = nextNumber.ToString();
             ShowView();
             LanguageViewMove();
         }
@@ -273,8 +273,8 @@ namespace GuardTourSystem
                 return false;
             }
 
-            GT_CHECKPOINT result1 = checkPoint.GetOneByName(textBox1.Text.Trim(), "");
-            if (result1 != null)
+            GT_CHECKPOINT sameName = checkPoint.GetOneByName(textBox1.Text.Trim(), "");
+            if (sameName != null)
             {
                 lblError.Text = MultiLanguage.GetText("EXISTPLACENAME");
                 return false;

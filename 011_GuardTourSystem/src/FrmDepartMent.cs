@@ -139,8 +139,7 @@ namespace GuardTourSystem
             }
             this.dataGridView1.DataSource = this.list_login;
             this.pager1.RecordCount = totalCount;
-            Pager pager = this.pager1;
-            pager.DrawControl(pager.RecordCount);
+            this.pager1.DrawControl(this.pager1.RecordCount);
         }
 
         private void BindTree()
@@ -162,16 +161,14 @@ namespace GuardTourSystem
                 }
                 else
                 {
-                    string parent_number = "";
                     // A parent's number is the child's number minus its last two characters, so
                     // "010203" hangs under "0102". A node whose parent is not already in the tree
                     // is left out, so the list must put each parent before its children.
-                    parent_number = this.list_dept[i].DepartMent_Number.Substring(0, this.list_dept[i].DepartMent_Number.Length - 2);
-                    TreeNode result = null;
-                    result = GetNode(this.treeView1.Nodes[0], parent_number);
-                    if (result != null)
+                    string parent_number = this.list_dept[i].DepartMent_Number.Substring(0, this.list_dept[i].DepartMent_Number.Length - 2);
+                    TreeNode parentNode = GetNode(this.treeView1.Nodes[0], parent_number);
+                    if (parentNode != null)
                     {
-                        result.Nodes.Add(node);
+                        parentNode.Nodes.Add(node);
                     }
                 }
                 i++;
@@ -195,16 +192,16 @@ namespace GuardTourSystem
             {
                 return parent_Node;
             }
-            TreeNode node = null;
-            foreach (TreeNode node2 in parent_Node.Nodes)
+            TreeNode found = null;
+            foreach (TreeNode child in parent_Node.Nodes)
             {
-                node = this.GetNode(node2, parent_Number);
-                if (node != null)
+                found = this.GetNode(child, parent_Number);
+                if (found != null)
                 {
                     break;
                 }
             }
-            return node;
+            return found;
         }
 
         private void pager1_OnPageChanged(object sender, EventArgs e)
@@ -260,7 +257,7 @@ namespace GuardTourSystem
 
         private void button3_Click(object sender, EventArgs e)
         {
-            bool flag = false;
+            bool anyDeleted = false;
             if (Messager.Confirm(Languages.MultiLanguage.GetText("CONFIRMDELETE")) == DialogResult.OK)
             {
                 for (int i = 0; i < this.dataGridView1.Rows.Count; i++)
@@ -278,10 +275,10 @@ namespace GuardTourSystem
                             continue;
                         }
                         this.login.DeleteByID(this.list_login[i].id);
-                        flag = true;
+                        anyDeleted = true;
                     }
                 }
-                if (flag)
+                if (anyDeleted)
                 {
                     ShowMessage.Alert(Languages.MultiLanguage.GetText("DELETE_SUCC"));
                     // Goes back to page 1 because the deletions can leave the current page empty.

@@ -270,24 +270,24 @@ namespace GuardTourSystem
             list_device = device.GetListByDept(result.DepartMent_Number);
             for (int i = 0; i < list_line.Count; i++)
             {
-                ComboBoxItem it = new ComboBoxItem();
-                it.Text = list_line[i].Line_Name;
-                it.Value = list_line[i].id;
-                comboline.Items.Add(it);
+                ComboBoxItem lineItem = new ComboBoxItem();
+                lineItem.Text = list_line[i].Line_Name;
+                lineItem.Value = list_line[i].id;
+                comboline.Items.Add(lineItem);
             }
             for (int j = 0; j < list_user.Count; j++)
             {
-                ComboBoxItem it2 = new ComboBoxItem();
-                it2.Text = list_user[j].CheckPoint_Name;
-                it2.Value = list_user[j].id;
-                combouser.Items.Add(it2);
+                ComboBoxItem userItem = new ComboBoxItem();
+                userItem.Text = list_user[j].CheckPoint_Name;
+                userItem.Value = list_user[j].id;
+                combouser.Items.Add(userItem);
             }
             for (int k = 0; k < list_device.Count; k++)
             {
-                ComboBoxItem it3 = new ComboBoxItem();
-                it3.Text = list_device[k].Device_Name;
-                it3.Value = list_device[k].id;
-                combodevice.Items.Add(it3);
+                ComboBoxItem deviceItem = new ComboBoxItem();
+                deviceItem.Text = list_device[k].Device_Name;
+                deviceItem.Value = list_device[k].id;
+                combodevice.Items.Add(deviceItem);
             }
             comboline.SelectedIndex = 0;
             combouser.SelectedIndex = 0;

@@ -52,12 +52,12 @@ namespace GuardTourSystem
 		/// </summary>
 		private void LanguageViewMove()
 		{
-			string a;
-			if ((a = FrmMain.Language) != null)
+			string language;
+			if ((language = FrmMain.Language) != null)
 			{
-				if (!(a == "Thai"))
+				if (!(language == "Thai"))
 				{
-					if (!(a == "English"))
+					if (!(language == "English"))
 					{
 						return;
 					}

@@ -341,7 +341,6 @@ namespace GuardTourSystem
 
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
-            IPatrol_InfoManager x = BLLFactory.GetCommonManager<Patrol_Info>() as IPatrol_InfoManager;
             // The reference time comes from the database server, not this PC, and is passed to the
             // device read.
             DateTime serverTime = patrol_info.GetServerTime();
@@ -369,7 +368,7 @@ namespace GuardTourSystem
                     resultNum = 2;
                     return;
                 }
-                DateTime d1 = new DateTime();
+                DateTime parsedTime = new DateTime();
                 LOG.LogHelper.WriteLog("保存开始：" + DateTime.Now.ToString("HH:mm:ss"));
                 // Any failure in this loop, including a short Patrol_Time, ends the run with
                 // resultNum 3 and the database-save message.
@@ -418,7 +417,7 @@ namespace GuardTourSystem
                         // Every record is stored raw first. Only records with a parseable
                         // Patrol_Time go to list for processing; the rest go to list_error, which
                         // is shown but never turned into patrol entries.
-                        if (DateTime.TryParse(recordlist[i].Patrol_Time, CultureInfo.InvariantCulture, DateTimeStyles.None, out d1))
+                        if (DateTime.TryParse(recordlist[i].Patrol_Time, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedTime))
                         {
                             list.Add(recordlist[i]);
                         }
@@ -825,8 +824,8 @@ namespace GuardTourSystem
                     // whole processing step with the database-error message.
                     if (!int.TryParse(month_str, out month_Int))
                     {
-                        int i2 = Convert.ToInt32(month_str, 16);
-                        month_str = i2.ToString();
+                        int hexMonth = Convert.ToInt32(month_str, 16);
+                        month_str = hexMonth.ToString();
                     }
                     // A current-year record whose month lies after the current month is moved back
                     // one year. With the clock in month 3, a record in month 11 becomes last
@@ -846,8 +845,8 @@ namespace GuardTourSystem
                         // An invalid month, day or time fails here, and the record is skipped
                         // without an entry. The reformat gives Convert.ToDateTime below a fixed
                         // shape to read.
-                        DateTime d2 = DateTime.ParseExact(date_str, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-                        date_str = d2.ToString("yyyy-MM-dd HH:mm:ss");
+                        DateTime patrolTime = DateTime.ParseExact(date_str, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                        date_str = patrolTime.ToString("yyyy-MM-dd HH:mm:ss");
                     }
                     catch
                     {
@@ -1065,8 +1064,8 @@ namespace GuardTourSystem
                     }
                     if (!int.TryParse(month_str, out month_Int))
                     {
-                        int i2 = Convert.ToInt32(month_str, 16);
-                        month_str = i2.ToString();
+                        int hexMonth = Convert.ToInt32(month_str, 16);
+                        month_str = hexMonth.ToString();
                     }
                     if (year_str == DateTime.Now.Year.ToString())
                     {
@@ -1078,8 +1077,8 @@ namespace GuardTourSystem
                     date_str = year_str + "-" + month_str + date_str.Substring(7);
                     try
                     {
-                        DateTime d2 = DateTime.ParseExact(date_str, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-                        date_str = d2.ToString("yyyy-MM-dd HH:mm:ss");
+                        DateTime patrolTime = DateTime.ParseExact(date_str, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                        date_str = patrolTime.ToString("yyyy-MM-dd HH:mm:ss");
                     }
                     catch
                     {
@@ -1348,7 +1347,7 @@ namespace GuardTourSystem
             int stateid;
 
             string lastPatrol_Time = "";
-            string lastDevice_ID = "";
+            string lastSign_ID = "";
 
             List<GT_CHECKPOINT> all_checkpoint = new List<GT_CHECKPOINT>();
             if (list.Count > 3000)
@@ -1369,9 +1368,9 @@ namespace GuardTourSystem
 
                 // A new patrol entry is written only when both the time and the Sign_ID differ
                 // from the last written entry. A record that repeats either one adds no entry and
-                // only gives its event to that entry below. lastPatrol_Time and lastDevice_ID
+                // only gives its event to that entry below. lastPatrol_Time and lastSign_ID
                 // start empty, so the first usable record always opens an entry.
-                if (item.Patrol_Time != lastPatrol_Time && item.Sign_ID != lastDevice_ID)
+                if (item.Patrol_Time != lastPatrol_Time && item.Sign_ID != lastSign_ID)
                 {
                     GT_PATROL_DATA data_temp = new GT_PATROL_DATA();
                     data_temp.Dflag = 0;
@@ -1437,7 +1436,7 @@ namespace GuardTourSystem
                     data_temp.id = Convert.ToInt32(M_Data.Add(data_temp));
                     lastData_ID = data_temp.id;
                     lastPatrol_Time = item.Patrol_Time;
-                    lastDevice_ID = item.Sign_ID;
+                    lastSign_ID = item.Sign_ID;
 
                     list_data.Add(new View_GT_PATROL_DATA()
                     {
