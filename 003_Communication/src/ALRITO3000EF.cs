@@ -50,14 +50,14 @@ namespace Communication
             // asked for.
             byte[] buff = new byte[Count];
 
-            DateTime ct = DateTime.Now;
+            DateTime now = DateTime.Now;
             // The timeout is in seconds, and the whole read has to finish within it. Each
             // HidUart_Read call waits up to readTimeoutms.
-            DateTime st = ct.AddSeconds(timeout);
+            DateTime deadline = now.AddSeconds(timeout);
             while (true)
             {
-                ct = DateTime.Now;
-                if (ct > st)
+                now = DateTime.Now;
+                if (now > deadline)
                 {
                     return false;
                 }
@@ -65,7 +65,7 @@ namespace Communication
 
                 // A read that timed out can still have returned some bytes, so those are kept as
                 // well. Bytes that come after Count in the same chunk are dropped.
-                if (res == SLABHIDTOUART.HID_UART_SUCCESS || res == (int)(SLABHIDTOUART.HID_UART_READ_TIMED_OUT))
+                if (res == SLABHIDTOUART.HID_UART_SUCCESS || res == SLABHIDTOUART.HID_UART_READ_TIMED_OUT)
                 {
                     for (int i = 0; i < numBytesRead; i++)
                     {
@@ -88,7 +88,6 @@ namespace Communication
             bool open = false;
             int res = SLABHIDTOUART.HID_UART_DEVICE_NOT_FOUND;
             uint numBytesWritten = 0;
-            uint count1 = count;
             // A failed open on this handle is caught here, so the commands report Error9 instead
             // of writing to a dead handle.
             if (SLABHIDTOUART.HidUart_IsOpened(m_hidUart, ref open) != SLABHIDTOUART.HID_UART_SUCCESS)
@@ -97,7 +96,7 @@ namespace Communication
             }
             if (open)
             {
-                res = SLABHIDTOUART.HidUart_Write(m_hidUart, buffer, count1, ref numBytesWritten);
+                res = SLABHIDTOUART.HidUart_Write(m_hidUart, buffer, count, ref numBytesWritten);
 
                 if (res != SLABHIDTOUART.HID_UART_SUCCESS)
                 {
@@ -138,7 +137,7 @@ namespace Communication
             _DeviceNumber = "";
             // Results are reset first, so a failed call never leaves data from an earlier call.
             _Records = new List<RecordModel>();
-            string SIGN_ID = "", datetime, Hour;
+            string SIGN_ID = "", datetime, eventCode;
 
             StringBuilder str = new StringBuilder(260);
 
@@ -381,10 +380,10 @@ namespace Communication
                                     // The high nibble of buffer[4] holds the event code, sharing
                                     // the byte with the month. For example, 0x31 gives event "3"
                                     // and month 01.
-                                    Hour = int.Parse(buffer[4].ToString("X2").Substring(0, 1), System.Globalization.NumberStyles.HexNumber).ToString();
+                                    eventCode = int.Parse(buffer[4].ToString("X2").Substring(0, 1), System.Globalization.NumberStyles.HexNumber).ToString();
                                     // Create_Time is the reference time, not the time the reader
                                     // stored.
-                                    _Records.Add(new RecordModel { Device_ID = _DeviceNumber, Sign_ID = SIGN_ID, Patrol_Time = datetime, Create_Time = CorrectionTime, Event_ID = Hour });
+                                    _Records.Add(new RecordModel { Device_ID = _DeviceNumber, Sign_ID = SIGN_ID, Patrol_Time = datetime, Create_Time = CorrectionTime, Event_ID = eventCode });
                                 }
                                 counter++;
                             }
@@ -422,7 +421,7 @@ namespace Communication
             _ErrorMsg = "";
             _DeviceNumber = "";
             _Records = new List<RecordModel>();
-            string SIGN_ID = "", datetime, Hour;
+            string SIGN_ID = "", datetime, eventCode;
 
             StringBuilder str = new StringBuilder(260);
 
@@ -613,8 +612,8 @@ namespace Communication
                                             datetime = currentTime.ToString("yyyy-MM-dd HH:mm:ss");
                                         }
                                     }
-                                    Hour = int.Parse(buffer[4].ToString("X2").Substring(0, 1), System.Globalization.NumberStyles.HexNumber).ToString();
-                                    _Records.Add(new RecordModel { Device_ID = _DeviceNumber, Sign_ID = SIGN_ID, Patrol_Time = datetime, Create_Time = _ServerTime, Event_ID = Hour });
+                                    eventCode = int.Parse(buffer[4].ToString("X2").Substring(0, 1), System.Globalization.NumberStyles.HexNumber).ToString();
+                                    _Records.Add(new RecordModel { Device_ID = _DeviceNumber, Sign_ID = SIGN_ID, Patrol_Time = datetime, Create_Time = _ServerTime, Event_ID = eventCode });
                                 }
                                 counter++;
                             }

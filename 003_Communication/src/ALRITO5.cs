@@ -65,8 +65,8 @@ namespace Communication
             string[] recordsString = new string[65535];
             int recordCount = 0;
 
-            string cardType = "";
-            int cardCount = 0;
+            string deviceInfo = "";
+            int cardType = 0;
 
             HIDService hid = new HIDService();
 
@@ -116,7 +116,7 @@ namespace Communication
             hid.open();
             // This overwrites _DeviceNumber with the number the device reports. That value is
             // stamped on every record.
-            hid.get_device(ref _DeviceNumber, ref cardType, ref cardCount);
+            hid.get_device(ref _DeviceNumber, ref deviceInfo, ref cardType);
             hid.close();
 
             hid.open();
@@ -305,17 +305,17 @@ namespace Communication
             // as Error9.
             if (j == 1)
             {
-                string _fingerStringFF = "0000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000";
+                string _fingerString00 = "0000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000";
                 // If the first 160 characters match either fixed pattern, the read is treated as
                 // having no usable fingerprint and Error25 is reported.
-                if (_fingerString.Substring(0, 160).Equals(_fingerStringFF))
+                if (_fingerString.Substring(0, 160).Equals(_fingerString00))
                 {
                     _ErrorMsg = ErrorMessage.Error25;
                     return false;
                 }
 
-                string _fingerString00 = "FFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFF";
-                if (_fingerString.Substring(0, 160).Equals(_fingerString00))
+                string _fingerStringFF = "FFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFF";
+                if (_fingerString.Substring(0, 160).Equals(_fingerStringFF))
                 {
                     _ErrorMsg = ErrorMessage.Error25;
                     return false;
@@ -618,27 +618,27 @@ namespace Communication
             if (_v >= 4.2)
                 return 100;
             else if (_v < 4.2 && _v >= 4.06)
-                return Convert.ToInt32(Math.Round((_v - 4.06) / 0.14000000000000057 * 10, 0)) + 90;
+                return Convert.ToInt32(Math.Round((_v - 4.06) / (4.2 - 4.06) * 10, 0)) + 90;
             else if (_v < 4.06 && _v >= 3.98)
-                return Convert.ToInt32(Math.Round((_v - 3.98) / 0.07999999999999963 * 10, 0)) + 80;
+                return Convert.ToInt32(Math.Round((_v - 3.98) / (4.06 - 3.98) * 10, 0)) + 80;
             else if (_v < 3.98 && _v >= 3.92)
-                return Convert.ToInt32(Math.Round((_v - 3.92) / 0.06000000000000005 * 10, 0)) + 70;
+                return Convert.ToInt32(Math.Round((_v - 3.92) / (3.98 - 3.92) * 10, 0)) + 70;
             else if (_v < 3.92 && _v >= 3.87)
-                return Convert.ToInt32(Math.Round((_v - 3.87) / 0.04999999999999982 * 10, 0)) + 60;
+                return Convert.ToInt32(Math.Round((_v - 3.87) / (3.92 - 3.87) * 10, 0)) + 60;
             else if (_v < 3.87 && _v >= 3.82)
-                return Convert.ToInt32(Math.Round((_v - 3.82) / 0.050000000000000266 * 10, 0)) + 50;
+                return Convert.ToInt32(Math.Round((_v - 3.82) / (3.87 - 3.82) * 10, 0)) + 50;
             else if (_v < 3.82 && _v >= 3.79)
-                return Convert.ToInt32(Math.Round((_v - 3.79) / 0.029999999999999805 * 10, 0)) + 40;
+                return Convert.ToInt32(Math.Round((_v - 3.79) / (3.82 - 3.79) * 10, 0)) + 40;
             else if (_v < 3.79 && _v >= 3.77)
-                return Convert.ToInt32(Math.Round((_v - 3.77) / 0.020000000000000018 * 10, 0)) + 30;
+                return Convert.ToInt32(Math.Round((_v - 3.77) / (3.79 - 3.77) * 10, 0)) + 30;
             else if (_v < 3.77 && _v >= 3.74)
-                return Convert.ToInt32(Math.Round((_v - 3.74) / 0.029999999999999805 * 10, 0)) + 20;
+                return Convert.ToInt32(Math.Round((_v - 3.74) / (3.77 - 3.74) * 10, 0)) + 20;
             else if (_v < 3.74 && _v >= 3.68)
-                return Convert.ToInt32(Math.Round((_v - 3.68) / 0.06000000000000005 * 10, 0)) + 10;
+                return Convert.ToInt32(Math.Round((_v - 3.68) / (3.74 - 3.68) * 10, 0)) + 10;
             else if (_v < 3.68 && _v >= 3.45)
-                return Convert.ToInt32(Math.Round((_v - 3.45) / 0.22999999999999998 * 10, 0)) + 5;
+                return Convert.ToInt32(Math.Round((_v - 3.45) / (3.68 - 3.45) * 10, 0)) + 5;
             else
-                return Convert.ToInt32(Math.Round((_v - 3.00) / 0.4500000000000002 * 10, 0));
+                return Convert.ToInt32(Math.Round((_v - 3.00) / (3.45 - 3.00) * 10, 0));
         }
 
         /// <summary>

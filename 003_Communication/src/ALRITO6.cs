@@ -34,8 +34,8 @@ namespace Communication
             string SignID = "", UserID = "", Powerpercent = "";
             string[] record = new string[65535];
             int num = 0;
-            string TypeString = "";
-            int type = 0;
+            string deviceInfo = "";
+            int cardType = 0;
 
             Communication.HID.HIDService server = new Communication.HID.HIDService();
             int i = server.get_deviceByOne();
@@ -85,7 +85,7 @@ namespace Communication
             this._DeviceNumber = tempnumber.Substring(tempnumber.Length - 8);
 
             server.open();
-            server.get_device(ref this._DeviceNumber, ref TypeString, ref type);
+            server.get_device(ref this._DeviceNumber, ref deviceInfo, ref cardType);
             server.close();
             
             server.open();
@@ -200,7 +200,7 @@ namespace Communication
             time[0] = System.Convert.ToByte(CorrectionTime.Year % 2000);
             time[1] = System.Convert.ToByte(CorrectionTime.Month);
             time[2] = System.Convert.ToByte(CorrectionTime.Day);
-            time[3] = System.Convert.ToByte(0);
+            time[3] = 0;
             time[4] = System.Convert.ToByte(CorrectionTime.Hour);
             time[5] = System.Convert.ToByte(CorrectionTime.Minute);
             time[6] = System.Convert.ToByte(CorrectionTime.Second);

@@ -43,10 +43,10 @@ namespace Communication
              string _SignTime = "";//巡更时间 2011-07-12 17:13:18  
              // The buffer is sized for the largest record count the device can report; nNumber
              // says how many entries get_record actually filled.
-             string[] TimeArray = new string[65535];//数据储存 65535
+             string[] records = new string[65535];//数据储存 65535
              int nNumber = 0;//总巡更记录数
-             string _Device = "";
-             int _ADCVal = 0;
+             string deviceInfo = "";
+             int cardType = 0;
 
              Communication.HID.HIDService hidService = new Communication.HID.HIDService();
              int status = hidService.get_deviceByOne();
@@ -59,11 +59,11 @@ namespace Communication
              // The device number is read in its own open/close session before the record session.
              // Every record is stamped with it, so it must be read first.
              hidService.open();
-             hidService.get_device(ref _DeviceNumber, ref _Device, ref _ADCVal);
+             hidService.get_device(ref _DeviceNumber, ref deviceInfo, ref cardType);
              hidService.close();
              hidService.open();
              hidService.showProgress = showProgress;
-             int n = hidService.get_record(ref TimeArray, ref nNumber);
+             int n = hidService.get_record(ref records, ref nNumber);
              hidService.close();
              if (n != 1)
              {
@@ -78,17 +78,17 @@ namespace Communication
             for (int i = 0; i < nNumber; i++)
             {
                 //巡更编码
-                _SignValue = TimeArray[i].Substring(14, 8);
+                _SignValue = records[i].Substring(14, 8);
                 //巡更时间
-                _SignTime = "20" + TimeArray[i].Substring(2, 2) + "-" + TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2)
-                    + " " + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
+                _SignTime = "20" + records[i].Substring(2, 2) + "-" + records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2)
+                    + " " + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
                 // The device can store month 13, day 01 for a rollover at year end. That value is
                 // rewritten as 31 December of the previous year, so yy "15" becomes "2014-12-31"
                 // with the same time.
-                if (TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2) == "13-01")
+                if (records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2) == "13-01")
                 {
-                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(TimeArray[i].Substring(2, 2)) - 1) + "-12-31 "
-                        + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
+                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(records[i].Substring(2, 2)) - 1) + "-12-31 "
+                        + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
                 }
                 // Patrol_Time is kept as a "yyyy-MM-dd HH:mm:ss" string, so a plain string sort
                 // also orders by time.
@@ -108,8 +108,8 @@ namespace Communication
             _ErrorMsg = "";
             _DeviceNumber = "";
 
-            string _Device = "";
-            int _ADCVal = 0;
+            string deviceInfo = "";
+            int cardType = 0;
 
             Communication.HID.HIDService hidService = new Communication.HID.HIDService();
             int status = hidService.get_deviceByOne();
@@ -120,7 +120,7 @@ namespace Communication
                 return false;
             }
             hidService.open();
-            hidService.get_device(ref _DeviceNumber, ref _Device, ref _ADCVal);
+            hidService.get_device(ref _DeviceNumber, ref deviceInfo, ref cardType);
             hidService.close();
 
             return true;
@@ -170,7 +170,7 @@ namespace Communication
             TimeData[0] = Convert.ToByte(CorrectionTime.Year % 2000);
             TimeData[1] = Convert.ToByte(CorrectionTime.Month);
             TimeData[2] = Convert.ToByte(CorrectionTime.Day);
-            TimeData[3] = Convert.ToByte(0);
+            TimeData[3] = 0;
             TimeData[4] = Convert.ToByte(CorrectionTime.Hour);
             TimeData[5] = Convert.ToByte(CorrectionTime.Minute);
             TimeData[6] = Convert.ToByte(CorrectionTime.Second);

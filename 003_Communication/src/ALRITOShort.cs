@@ -38,10 +38,10 @@ namespace Communication
             string _SignTime = "";//巡更时间 2011-07-12 17:13:18  
             // Sized for the largest count the device can report; only the first nNumber entries
             // are filled.
-            string[] TimeArray = new string[65535];//数据储存 65535
+            string[] records = new string[65535];//数据储存 65535
             int nNumber = 0;//总巡更记录数
-            string _Device = "";
-            int _ADCVal = 0;
+            string deviceInfo = "";
+            int cardType = 0;
 
             Communication.HID.HIDServiceShort hidService = new Communication.HID.HIDServiceShort();
             int status = hidService.get_deviceByOne();
@@ -54,11 +54,11 @@ namespace Communication
             // The device number is read first because each record, including the alarm records
             // added later, is stamped with _DeviceNumber.
             hidService.open();
-            hidService.get_device(ref _DeviceNumber, ref _Device, ref _ADCVal);
+            hidService.get_device(ref _DeviceNumber, ref deviceInfo, ref cardType);
             hidService.close();
             hidService.open();
             hidService.showProgress = showProgress;
-            int n = hidService.get_record(ref TimeArray, ref nNumber);
+            int n = hidService.get_record(ref records, ref nNumber);
             hidService.close();
             if (n != 1)
             {
@@ -72,16 +72,16 @@ namespace Communication
             for (int i = 0; i < nNumber; i++)
             {
                 //巡更编码
-                _SignValue = TimeArray[i].Substring(14, 8);
+                _SignValue = records[i].Substring(14, 8);
                 //巡更时间
-                _SignTime = "20" + TimeArray[i].Substring(2, 2) + "-" + TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2)
-                    + " " + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
+                _SignTime = "20" + records[i].Substring(2, 2) + "-" + records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2)
+                    + " " + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
                 // Month 13, day 01 is mapped to 31 December of the previous year. For example, yy
                 // "15" gives "2014-12-31 HH:mm:ss".
-                if (TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2) == "13-01")
+                if (records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2) == "13-01")
                 {
-                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(TimeArray[i].Substring(2, 2)) - 1) + "-12-31 "
-                        + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
+                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(records[i].Substring(2, 2)) - 1) + "-12-31 "
+                        + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
                 }
                 _Records.Add(new RecordModel { Device_ID = _DeviceNumber, Sign_ID = _SignValue, Patrol_Time = _SignTime, Create_Time = CorrectionTime });
 
@@ -113,8 +113,8 @@ namespace Communication
             _ErrorMsg = "";
             _DeviceNumber = "";
 
-            string _Device = "";
-            int _ADCVal = 0;
+            string deviceInfo = "";
+            int cardType = 0;
 
             Communication.HID.HIDServiceShort hidService = new Communication.HID.HIDServiceShort();
             int status = hidService.get_deviceByOne();
@@ -125,7 +125,7 @@ namespace Communication
                 return false;
             }
             hidService.open();
-            hidService.get_device(ref _DeviceNumber, ref _Device, ref _ADCVal);
+            hidService.get_device(ref _DeviceNumber, ref deviceInfo, ref cardType);
             hidService.close();
             return true;
         }
@@ -169,7 +169,7 @@ namespace Communication
             TimeData[0] = Convert.ToByte(CorrectionTime.Year % 2000);
             TimeData[1] = Convert.ToByte(CorrectionTime.Month);
             TimeData[2] = Convert.ToByte(CorrectionTime.Day);
-            TimeData[3] = Convert.ToByte(0);
+            TimeData[3] = 0;
             TimeData[4] = Convert.ToByte(CorrectionTime.Hour);
             TimeData[5] = Convert.ToByte(CorrectionTime.Minute);
             TimeData[6] = Convert.ToByte(CorrectionTime.Second);
@@ -291,7 +291,7 @@ namespace Communication
         {
             string _SignValue = "";//巡更编码 10E38FE4  
             string _SignTime = "";//巡更时间 2011-07-12 17:13:18  
-            string[] TimeArray = new string[65535];//数据储存 65535
+            string[] records = new string[65535];//数据储存 65535
             int nNumber = 0;//总巡更记录数
 
             Communication.HID.HIDServiceShort hidService = new Communication.HID.HIDServiceShort();
@@ -303,7 +303,7 @@ namespace Communication
                 return false;
             }
             hidService.open();
-            hidService.get_warning(ref TimeArray, ref nNumber);
+            hidService.get_warning(ref records, ref nNumber);
             hidService.close();
 
             DateTime _DownTime = DateTime.Now;
@@ -312,14 +312,14 @@ namespace Communication
             for (int i = 0; i < nNumber; i++)
             {
                 //巡更编码
-                _SignValue = TimeArray[i].Substring(14, 8);
+                _SignValue = records[i].Substring(14, 8);
                 //巡更时间
-                _SignTime = "20" + TimeArray[i].Substring(2, 2) + "-" + TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2)
-                    + " " + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
-                if (TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2) == "13-01")
+                _SignTime = "20" + records[i].Substring(2, 2) + "-" + records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2)
+                    + " " + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
+                if (records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2) == "13-01")
                 {
-                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(TimeArray[i].Substring(2, 2)) - 1) + "-12-31 "
-                        + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
+                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(records[i].Substring(2, 2)) - 1) + "-12-31 "
+                        + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
                 }
                 _Records.Add(new RecordModel { Device_ID = _DeviceNumber, Sign_ID = _SignValue, Patrol_Time = _SignTime, Create_Time = CorrectionTime });
 

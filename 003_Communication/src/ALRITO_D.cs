@@ -36,10 +36,10 @@ namespace Communication
             string _SignTime = "";//巡更时间 2011-07-12 17:13:18  
             string _UserValue = "";//巡更人卡编码  0000
             string _ClubID = "";
-            string[] TimeArray = new string[65535];//数据储存 65535
+            string[] records = new string[65535];//数据储存 65535
             int nNumber = 0;//总巡更记录数
-            string _Device = "";
-            int _ADCVal = 0;
+            string deviceInfo = "";
+            int cardType = 0;
 
             Communication.HID.HIDService hidService = new Communication.HID.HIDService();
             int status = hidService.get_deviceByOne();
@@ -87,11 +87,11 @@ namespace Communication
             // marker. get_device below may overwrite it again.
             _DeviceNumber = _DeviceNumberOne.Substring(_DeviceNumberOne.Length - 8);
             hidService.open();
-            hidService.get_device(ref _DeviceNumber, ref _Device, ref _ADCVal);
+            hidService.get_device(ref _DeviceNumber, ref deviceInfo, ref cardType);
             hidService.close();
             hidService.open();
             hidService.showProgress = showProgress;
-            int n = hidService.get_record(ref TimeArray, ref nNumber);
+            int n = hidService.get_record(ref records, ref nNumber);
             hidService.close();
             if (n != 1)
             {
@@ -104,17 +104,17 @@ namespace Communication
             // least 32 characters long.
             for (int i = 0; i < nNumber; i++)
             {
-                _ClubID = TimeArray[i].Substring(30, 2);
-                _UserValue = TimeArray[i].Substring(22, 8);
-                _SignValue = TimeArray[i].Substring(14, 8);
-                _SignTime = "20" + TimeArray[i].Substring(2, 2) + "-" + TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2)
-                    + " " + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
+                _ClubID = records[i].Substring(30, 2);
+                _UserValue = records[i].Substring(22, 8);
+                _SignValue = records[i].Substring(14, 8);
+                _SignTime = "20" + records[i].Substring(2, 2) + "-" + records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2)
+                    + " " + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
                 // Month 13, day 01 is mapped to 31 December of the previous year. For example, yy
                 // "15" gives "2014-12-31".
-                if (TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2) == "13-01")
+                if (records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2) == "13-01")
                 {
-                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(TimeArray[i].Substring(2, 2)) - 1) + "-12-31 "
-                        + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
+                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(records[i].Substring(2, 2)) - 1) + "-12-31 "
+                        + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
                 }
                 _Records.Add(new RecordModel { Device_ID = _DeviceNumber, Club_ID = _ClubID, Sign_ID = _SignValue, Patrol_Time = _SignTime, User_ID = _UserValue, Create_Time = CorrectionTime });
 
@@ -233,7 +233,7 @@ namespace Communication
             TimeData[0] = Convert.ToByte(CorrectionTime.Year % 2000);
             TimeData[1] = Convert.ToByte(CorrectionTime.Month);
             TimeData[2] = Convert.ToByte(CorrectionTime.Day);
-            TimeData[3] = Convert.ToByte(0);
+            TimeData[3] = 0;
             TimeData[4] = Convert.ToByte(CorrectionTime.Hour);
             TimeData[5] = Convert.ToByte(CorrectionTime.Minute);
             TimeData[6] = Convert.ToByte(CorrectionTime.Second);
@@ -405,7 +405,7 @@ namespace Communication
             string _SignValue = "";//巡更编码 10E38FE4  
             string _SignTime = "";//巡更时间 2011-07-12 17:13:18  
             string _ClubID = "";
-            string[] TimeArray = new string[65535];//数据储存 65535
+            string[] records = new string[65535];//数据储存 65535
             int nNumber = 0;//总巡更记录数
 
             Communication.HID.HIDService hidService = new Communication.HID.HIDService();
@@ -417,7 +417,7 @@ namespace Communication
                 return false;
             }
             hidService.open();
-            hidService.get_warning(ref TimeArray, ref nNumber);
+            hidService.get_warning(ref records, ref nNumber);
             hidService.close();
 
             DateTime _DownTime = DateTime.Now;
@@ -425,14 +425,14 @@ namespace Communication
             // is read for alarms.
             for (int i = 0; i < nNumber; i++)
             {
-                _ClubID = TimeArray[i].Substring(30, 2);
-                _SignValue = TimeArray[i].Substring(14, 8);
-                _SignTime = "20" + TimeArray[i].Substring(2, 2) + "-" + TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2)
-                    + " " + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
-                if (TimeArray[i].Substring(4, 2) + "-" + TimeArray[i].Substring(6, 2) == "13-01")
+                _ClubID = records[i].Substring(30, 2);
+                _SignValue = records[i].Substring(14, 8);
+                _SignTime = "20" + records[i].Substring(2, 2) + "-" + records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2)
+                    + " " + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
+                if (records[i].Substring(4, 2) + "-" + records[i].Substring(6, 2) == "13-01")
                 {
-                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(TimeArray[i].Substring(2, 2)) - 1) + "-12-31 "
-                        + TimeArray[i].Substring(8, 2) + ":" + TimeArray[i].Substring(10, 2) + ":" + TimeArray[i].Substring(12, 2);
+                    _SignTime = "20" + Convert.ToString(Convert.ToInt32(records[i].Substring(2, 2)) - 1) + "-12-31 "
+                        + records[i].Substring(8, 2) + ":" + records[i].Substring(10, 2) + ":" + records[i].Substring(12, 2);
                 }
                 _Records.Add(new RecordModel { Device_ID = _DeviceNumber, Club_ID = _ClubID, Sign_ID = _SignValue, Patrol_Time = _SignTime, Create_Time = CorrectionTime });
 

@@ -74,35 +74,33 @@ namespace Communication
         /// <returns></returns>
         private string BytesToTimeString(byte[] BytesTime)
         {
-            string time = "";
-            string t1 = "";
-            string t2 = "";
-            string t3 = "";
-            string t4 = "";
-            string t11 = "";
-            string t12 = "";
-            string t13 = "";
-            string t21 = "";
-            string t22 = "";
-            string t23 = "";
+            string byte0Bits = "";
+            string byte1Bits = "";
+            string byte2Bits = "";
+            string byte3Bits = "";
+            string secondBits = "";
+            string minuteBits = "";
+            string hourBits = "";
+            string dayBits = "";
+            string monthBits = "";
+            string yearBits = "";
             //获取日历时间为t0：t0转换
-            t1 = Convert.ToString(BytesTime[0], 2).PadLeft(8, '0');
-            t2 = Convert.ToString(BytesTime[1], 2).PadLeft(8, '0');
-            t3 = Convert.ToString(BytesTime[2], 2).PadLeft(8, '0');
-            t4 = Convert.ToString(BytesTime[3], 2).PadLeft(8, '0');
-            t11 = t1.Substring(0, 6);
-            t12 = t1.Substring(6, 2) + t2.Substring(0, 4);
-            t13 = t2.Substring(4, 4) + t3.Substring(0, 1);
-            t21 = t3.Substring(1, 5);
+            byte0Bits = Convert.ToString(BytesTime[0], 2).PadLeft(8, '0');
+            byte1Bits = Convert.ToString(BytesTime[1], 2).PadLeft(8, '0');
+            byte2Bits = Convert.ToString(BytesTime[2], 2).PadLeft(8, '0');
+            byte3Bits = Convert.ToString(BytesTime[3], 2).PadLeft(8, '0');
+            secondBits = byte0Bits.Substring(0, 6);
+            minuteBits = byte0Bits.Substring(6, 2) + byte1Bits.Substring(0, 4);
+            hourBits = byte1Bits.Substring(4, 4) + byte2Bits.Substring(0, 1);
+            dayBits = byte2Bits.Substring(1, 5);
             // Bits 6-9 of the 32-bit packed value form the month, split across bytes 2 and 3. Read
             // MSB-first, the layout is seconds(6) minutes(6) hours(5) day(5) month(4) year(6).
-            t22 = t3.Substring(6, 2) + t4.Substring(0, 2);
-            t23 = t4.Substring(2, 6);
+            monthBits = byte2Bits.Substring(6, 2) + byte3Bits.Substring(0, 2);
+            yearBits = byte3Bits.Substring(2, 6);
             // The year field holds 0-63 and is prefixed with "20". For example, a year field of 25
             // with month 3, day 7, hour 14, minute 5 and second 9 gives "2025-03-07 14:05:09". The
             // year is not zero-padded, so a value of 5 gives "205".
-            time = "20" + Convert.ToInt32(t23, 2) + @"-" + Convert.ToInt32(t22, 2).ToString("D2") + @"-" + Convert.ToInt32(t21, 2).ToString("D2") + @" " + Convert.ToInt32(t13, 2).ToString("D2") + @":" + Convert.ToInt32(t12, 2).ToString("D2") + @":" + Convert.ToInt32(t11, 2).ToString("D2");
-            return time;
+            return "20" + Convert.ToInt32(yearBits, 2) + @"-" + Convert.ToInt32(monthBits, 2).ToString("D2") + @"-" + Convert.ToInt32(dayBits, 2).ToString("D2") + @" " + Convert.ToInt32(hourBits, 2).ToString("D2") + @":" + Convert.ToInt32(minuteBits, 2).ToString("D2") + @":" + Convert.ToInt32(secondBits, 2).ToString("D2");
         }
         /// <summary>
         /// RFID通讯
@@ -599,7 +597,7 @@ namespace Communication
                 }
                 else
                 {
-                    data[i] = (byte)nameChar[i];
+                    data[i] = nameChar[i];
                 }
             }
             // DeviceNumber must hold at least 8 hex digits. For example, "0000012A" becomes 00 00
@@ -689,7 +687,7 @@ namespace Communication
                     }
                     else
                     {
-                        bt1[ind2] = (byte)buffer1[j];
+                        bt1[ind2] = buffer1[j];
                     }
                     ind2++;
                 }
@@ -737,7 +735,7 @@ namespace Communication
                     }
                     else
                     {
-                        bt1[ind2] = (byte)buffer1[j];
+                        bt1[ind2] = buffer1[j];
                     }
                     ind2++;
                 }
@@ -783,7 +781,7 @@ namespace Communication
                     }
                     else
                     {
-                        bt1[ind2] = (byte)buffer1[j];
+                        bt1[ind2] = buffer1[j];
                     }
                     ind2++;
                 }
@@ -823,7 +821,7 @@ namespace Communication
                     }
                     else
                     {
-                        bt1[ind2] = (byte)buffer1[j];
+                        bt1[ind2] = buffer1[j];
                     }
                     ind2++;
                 }
@@ -993,8 +991,7 @@ namespace Communication
             }
             Thread.Sleep(500);
             // The 8x16 transfer runs only after the 16x16 transfer has succeeded.
-            bl = Data_Communication(bts_8_16, DownType.Download_WordStock8);
-            return bl;
+            return Data_Communication(bts_8_16, DownType.Download_WordStock8);
         }
 
     }

@@ -35,7 +35,7 @@ namespace Communication
             {
                 i = int.Parse(ML.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
                 result[j] = (byte)i;
-                ML = ML.Substring((int)2, (int)(ML.Length - 2));
+                ML = ML.Substring(2, ML.Length - 2);
                 j = j + 1;
 
             }
@@ -86,7 +86,7 @@ namespace Communication
                 return false;
             }
             string _Sign_ID = "";
-            string _Now = "";
+            string _PatrolTime = "";
             try
             {
                 _SerialPort.PortName = _PortName;
@@ -171,22 +171,22 @@ namespace Communication
                 // Time fields are read as hex text, so their BCD digits read back as decimal: byte
                 // 0x23 gives "23". Only the low digit of byte 4 is the month; the record carries
                 // no year, so the current year is assumed.
-                _Now = DateTime.Now.Year.ToString("D4") + "-" +   //年份
+                _PatrolTime = DateTime.Now.Year.ToString("D4") + "-" +   //年份
                 Convert.ToInt32(_bytesRead[4].ToString("X2").Substring(1, 1), 16).ToString("D2") + "-" +  //月份
                     _bytesRead[3].ToString("X2").Trim() + " " +   //日
                     _bytesRead[2].ToString("X2").Trim() + ":" +         //小时
                     _bytesRead[1].ToString("X2").Trim() + ":00";    //分钟
 
-                // If the assembled text does not parse, _Now keeps the raw string and is stored as
-                // it stands.
-                if (DateTime.TryParse(_Now, out _time))
+                // If the assembled text does not parse, _PatrolTime keeps the raw string and is stored
+                // as it stands.
+                if (DateTime.TryParse(_PatrolTime, out _time))
                 {
                     // A month later than the current one can only come from last year, for example
                     // a December visit read in January, so the year is moved back by one.
                     if (_time.Month > DateTime.Now.Month)
                     {
                         _time = _time.AddYears(-1);
-                        _Now = _time.ToString("yyyy-MM-dd HH:mm:ss");
+                        _PatrolTime = _time.ToString("yyyy-MM-dd HH:mm:ss");
                     }
                 }
                 // Record bytes 5 to 8 form the checkpoint ID as 8 hex digits.
@@ -198,7 +198,7 @@ namespace Communication
                 {
                     Device_ID = _DeviceNumber,
                     Sign_ID = _Sign_ID,
-                    Patrol_Time = _Now,
+                    Patrol_Time = _PatrolTime,
                     Create_Time = CorrectionTime
                 });
                 packages++;

@@ -128,7 +128,7 @@ namespace Communication
             byte[] data;
             int NeedDataLen = 0;//期待的下一段数据长度
             int step = 0;
-            int CurrentPage = 0;
+            int PageCount = 0;
             int CurrentIndex = 0;
             int DateLen = 0;
             DateTime StartTime = System.DateTime.Now;
@@ -170,7 +170,7 @@ namespace Communication
                         _SerialPort.Read(data, 0, NeedDataLen);
                         // Each page header carries the page count in bytes 2-3, the current index
                         // in bytes 4-5 and the data length in bytes 6-7, all big-endian.
-                        CurrentPage = Int32.Parse(data[2].ToString("X2") + data[3].ToString("X2"), System.Globalization.NumberStyles.HexNumber);
+                        PageCount = Int32.Parse(data[2].ToString("X2") + data[3].ToString("X2"), System.Globalization.NumberStyles.HexNumber);
                         CurrentIndex = Int32.Parse(data[4].ToString("X2") + data[5].ToString("X2"), System.Globalization.NumberStyles.HexNumber);
                         DateLen = Int32.Parse(data[6].ToString("X2") + data[7].ToString("X2"), System.Globalization.NumberStyles.HexNumber);
                         // The data is followed by one trailing byte, so a page with no data still
@@ -226,7 +226,7 @@ namespace Communication
                     _SerialPort.DiscardOutBuffer();
                     _SerialPort.Write(new byte[1], 0, 1);
                     // The last page is the one whose index equals the page count minus 1.
-                    if ((CurrentPage - 1) == CurrentIndex)
+                    if ((PageCount - 1) == CurrentIndex)
                     {
                         break;
                     }

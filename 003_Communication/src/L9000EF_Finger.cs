@@ -52,12 +52,12 @@ namespace Communication
         public byte[] StringToBytes(string ML)
         {
             byte[] buffer;
-            int Length = 0;
+            int checksum = 0;
             int Value = 0;
             int Remainder = 0;
             //转换
             buffer = new byte[ML.Length / 2 + 1];
-            Length = 0;
+            checksum = 0;
             int index = 0;
             while (ML.Length > 0)
             {
@@ -68,17 +68,17 @@ namespace Communication
                 // checksum.
                 if (index != 1)
                 {
-                    Length = Length + Value;
+                    checksum = checksum + Value;
                     // Keeps the running sum within 0..255, so adding up many bytes cannot overflow
                     // the checksum.
-                    Math.DivRem(Length, 256, out Remainder);
-                    Length = Remainder;
+                    Math.DivRem(checksum, 256, out Remainder);
+                    checksum = Remainder;
                 }
                 index++;
             }
 
             // The buffer was sized Length/2 + 1, so the last slot is kept free for the checksum.
-            buffer[index] = (byte)Length;
+            buffer[index] = (byte)checksum;
             return buffer;
         }
 
@@ -309,31 +309,31 @@ namespace Communication
             // else.
             DeviceNumber = DeviceNumber.PadLeft(8, '0');
             string ML1 = "B847000100000080";
-            string strFrontJson = "";
+            string fieldHex = "";
             //字节数组转成16进制字符串
             for (int i = 0; i < bCompanyName.Length; i++)
             {
-                strFrontJson += bCompanyName[i].ToString("X2");
+                fieldHex += bCompanyName[i].ToString("X2");
             }
-            ML1 += (strFrontJson.PadRight(64, '0')).Substring(0, 64);
-            strFrontJson = "";
+            ML1 += (fieldHex.PadRight(64, '0')).Substring(0, 64);
+            fieldHex = "";
             for (int i = 0; i < bDeviceName.Length; i++)
             {
-                strFrontJson += bDeviceName[i].ToString("X2");
+                fieldHex += bDeviceName[i].ToString("X2");
             }
-            ML1 += (strFrontJson.PadRight(32, '0')).Substring(0, 32);
+            ML1 += (fieldHex.PadRight(32, '0')).Substring(0, 32);
 
-            strFrontJson = "";
+            fieldHex = "";
             for (int i = 0; i < 8; i++)
             {
-                strFrontJson += Convert.ToInt32(DeviceNumber.Substring(i, 1)).ToString("X");
+                fieldHex += Convert.ToInt32(DeviceNumber.Substring(i, 1)).ToString("X");
 
             }
-            ML1 = ML1 + strFrontJson;
-            strFrontJson = "";
+            ML1 = ML1 + fieldHex;
+            fieldHex = "";
             // Zero fill for the rest of the 128-byte payload: 152 hex characters make 76 bytes.
-            strFrontJson = strFrontJson.PadRight(152, '0');
-            ML1 += strFrontJson;
+            fieldHex = fieldHex.PadRight(152, '0');
+            ML1 += fieldHex;
             //转换
             byte[] buffer1 = this.StringToBytes(ML1);
             DateTime SendTime = DateTime.Now;
@@ -393,35 +393,35 @@ namespace Communication
             byte[] bIP = System.Text.Encoding.Default.GetBytes(IP);
             DeviceNumber = DeviceNumber.PadLeft(8, '0');
             string ML1 = "B847000100000080";
-            string strFrontJson = "";
+            string fieldHex = "";
             //字节数组转成16进制字符串
             for (int i = 0; i < bCompanyName.Length; i++)
             {
-                strFrontJson += bCompanyName[i].ToString("X2");
+                fieldHex += bCompanyName[i].ToString("X2");
             }
-            ML1 += (strFrontJson.PadRight(64, '0')).Substring(0, 64);
-            strFrontJson = "";
+            ML1 += (fieldHex.PadRight(64, '0')).Substring(0, 64);
+            fieldHex = "";
             for (int i = 0; i < bDeviceName.Length; i++)
             {
-                strFrontJson += bDeviceName[i].ToString("X2");
+                fieldHex += bDeviceName[i].ToString("X2");
             }
-            ML1 += (strFrontJson.PadRight(32, '0')).Substring(0, 32);
+            ML1 += (fieldHex.PadRight(32, '0')).Substring(0, 32);
 
-            strFrontJson = "";
+            fieldHex = "";
             for (int i = 0; i < 8; i++)
             {
-                strFrontJson += Convert.ToInt32(DeviceNumber.Substring(i, 1)).ToString("X");
+                fieldHex += Convert.ToInt32(DeviceNumber.Substring(i, 1)).ToString("X");
 
             }
-            ML1 += strFrontJson;
+            ML1 += fieldHex;
             // Five zero bytes sit between the device number and the IP field.
             ML1 += "0000000000";
-            strFrontJson = "";
+            fieldHex = "";
             for (int i = 0; i < bIP.Length; i++)
             {
-                strFrontJson += bIP[i].ToString("X2");
+                fieldHex += bIP[i].ToString("X2");
             }
-            ML1 += (strFrontJson.PadRight(142, '0')).Substring(0, 142);
+            ML1 += (fieldHex.PadRight(142, '0')).Substring(0, 142);
             //转换
             byte[] buffer1 = this.StringToBytes(ML1);
             DateTime SendTime = DateTime.Now;

@@ -1012,7 +1012,7 @@ namespace Communication
             CommandString = "";
             int pTasks = Plans.Count;
             // The ceiling of 0.625 is 1, so routes always go in one packet.
-            iPacketCount = (int)Math.Ceiling((double)0.625);
+            iPacketCount = (int)Math.Ceiling(0.625);
             for (int i = 0; i < iPacketCount; i++)
             {
                 if (i < (iPacketCount - 1))
@@ -1186,16 +1186,16 @@ namespace Communication
                 return false;
             }
             //读取字库
-            string s = AppDomain.CurrentDomain.BaseDirectory + "\\gb2312_j.bin";
+            string path = AppDomain.CurrentDomain.BaseDirectory + "\\gb2312_j.bin";
             // A missing file throws here after the port is open, so the port stays open.
-            FileStream m = new FileStream(s, FileMode.Open, FileAccess.Read);
-            BinaryReader m1 = new BinaryReader(m);
-            Int32 iLenP = (Int32)m.Length;
-            Int32 iLenS = 0;
-            Byte[] arrByte2 = new Byte[iLenP];
-            iLenS = m1.Read(arrByte2, 0, iLenP);
-            m1.Close();
-            m.Close();
+            FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
+            BinaryReader reader = new BinaryReader(stream);
+            Int32 fileLength = (Int32)stream.Length;
+            Int32 bytesRead = 0;
+            Byte[] fontBytes = new Byte[fileLength];
+            bytesRead = reader.Read(fontBytes, 0, fileLength);
+            reader.Close();
+            stream.Close();
             //写字库
             string strString = "";
             DateTime BeginTime, EndTime;
@@ -1214,13 +1214,13 @@ namespace Communication
                 strString = "B04F0400" + i.ToString("X4") + "0100";
                 for (int j = i * 256; j < (i * 256 + 256); j++)
                 {
-                    if (j > iLenP - 1)
+                    if (j > fileLength - 1)
                     {
                         strString += "00";
                     }
                     else
                     {
-                        strString += arrByte2[j].ToString("X2");
+                        strString += fontBytes[j].ToString("X2");
                     }
                 }
                 //纯指令串转成二进制指令

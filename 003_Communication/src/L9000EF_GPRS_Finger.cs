@@ -45,29 +45,29 @@ namespace Communication
         public byte[] StringToBytes(string ML)
         {
             // One byte per two hex digits, plus one slot for the checksum written after the loop.
-            byte[] aa = new byte[ML.Length / 2 + 1];
-            int j = 0;
-            int p = 0, r = 0, s = 0;
+            byte[] bytes = new byte[ML.Length / 2 + 1];
+            int checksum = 0;
+            int index = 0, value = 0, remainder = 0;
 
             while (ML.Length > 0)
             {
-                r = int.Parse(ML.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
-                aa[p] = (byte)r;
+                value = int.Parse(ML.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+                bytes[index] = (byte)value;
                 ML = ML.Substring(2, ML.Length - 2);
                 // Byte 1 is left out of the checksum. Every command here appears to put a
                 // complement of the command code there (A1/5E, A3/5C, B8/47).
-                if (p != 1)
+                if (index != 1)
                 {
-                    j += r;
+                    checksum += value;
                     // Keeps the running sum in 0..255 so the final cast to byte holds the checksum
                     // exactly.
-                    Math.DivRem(j, 256, out s);
-                    j = s;
+                    Math.DivRem(checksum, 256, out remainder);
+                    checksum = remainder;
                 }
-                p++;
+                index++;
             }
-            aa[p] = (byte)j;
-            return aa;
+            bytes[index] = (byte)checksum;
+            return bytes;
         }
 
         public override string GetFinger()
@@ -127,15 +127,15 @@ namespace Communication
             string cmd = "A15E000100000000";
             byte[] bufOut = StringToBytes(cmd);
             byte[] bufIn;
-            int ctrl = 0;
+            int needed = 0;
             // Receive states: 0 = status byte, 1 = 8-byte packet header, 2 = data block plus one
             // trailing byte, 3 = acknowledge and decide whether more packets follow.
-            int pkgIndex = 0;//接收步骤
-            int pkgCount = 0;//当前包号
-            int recordCount = 0;//每包数据量
-            int recordCountAll = 0;//总包数
+            int step = 0;//接收步骤
+            int packetNumber = 0;//当前包号
+            int dataLength = 0;//每包数据量
+            int packetCount = 0;//总包数
             DateTime st = DateTime.Now;
-            ctrl = 1;
+            needed = 1;
             _SerialPort.Write(bufOut, 0, bufOut.Length);
             // Busy-polls BytesToRead instead of blocking reads, so the _Timeout check and
             // _Disposing can end the loop at any point.
@@ -153,12 +153,12 @@ namespace Communication
                     return false;
                 }
                 #endregion
-                if (pkgIndex == 0)
+                if (step == 0)
                 {
-                    if (_SerialPort.BytesToRead >= ctrl)
+                    if (_SerialPort.BytesToRead >= needed)
                     {
-                        bufIn = new byte[ctrl];
-                        _SerialPort.Read(bufIn, 0, ctrl);
+                        bufIn = new byte[needed];
+                        _SerialPort.Read(bufIn, 0, needed);
                         // Any status other than 0x00 means the device refused the request.
                         if (bufIn[0].ToString("X2") != "00")
                         {
@@ -166,45 +166,45 @@ namespace Communication
                             _SerialPort.Close();
                             return false;
                         }
-                        ctrl = 8;
-                        pkgIndex = 1;
+                        needed = 8;
+                        step = 1;
                     }
                 }
-                else if (pkgIndex == 1)
+                else if (step == 1)
                 {
-                    if (_SerialPort.BytesToRead >= ctrl)
+                    if (_SerialPort.BytesToRead >= needed)
                     {
-                        bufIn = new byte[ctrl];
-                        _SerialPort.Read(bufIn, 0, ctrl);
+                        bufIn = new byte[needed];
+                        _SerialPort.Read(bufIn, 0, needed);
                         // Header bytes 2-3 hold the total packet count, 4-5 the current packet
                         // number (0-based), and 6-7 the data byte count, all big-endian. For
                         // example, 00 03 00 01 00 20 means 3 packets, packet 1, 32 data bytes.
-                        recordCountAll = int.Parse(bufIn[2].ToString("X2") + bufIn[3].ToString("X2"),System.Globalization.NumberStyles.HexNumber);
-                        pkgCount = int.Parse(bufIn[4].ToString("X2") + bufIn[5].ToString("X2"), System.Globalization.NumberStyles.HexNumber);
-                        recordCount = int.Parse(bufIn[6].ToString("X2") + bufIn[7].ToString("X2"), System.Globalization.NumberStyles.HexNumber);
+                        packetCount = int.Parse(bufIn[2].ToString("X2") + bufIn[3].ToString("X2"),System.Globalization.NumberStyles.HexNumber);
+                        packetNumber = int.Parse(bufIn[4].ToString("X2") + bufIn[5].ToString("X2"), System.Globalization.NumberStyles.HexNumber);
+                        dataLength = int.Parse(bufIn[6].ToString("X2") + bufIn[7].ToString("X2"), System.Globalization.NumberStyles.HexNumber);
                         // One extra byte follows the data block, probably its checksum. It is read
                         // with the block so the stream stays aligned, but it is not checked.
-                        ctrl = recordCount + 1;
-                        pkgIndex = 2;
+                        needed = dataLength + 1;
+                        step = 2;
                     }
                 }
-                else if (pkgIndex == 2)
+                else if (step == 2)
                 {
-                    if (_SerialPort.BytesToRead >= ctrl)
+                    if (_SerialPort.BytesToRead >= needed)
                     {
-                        bufIn = new byte[ctrl];
-                        _SerialPort.Read(bufIn, 0, ctrl);
+                        bufIn = new byte[needed];
+                        _SerialPort.Read(bufIn, 0, needed);
                         // A packet with zero data bytes yields only the trailing byte and adds no
                         // records.
-                        if (ctrl != 1)
+                        if (needed != 1)
                         {
-                            int count = recordCount / 16;
+                            int count = dataLength / 16;
                             // Each record is 16 bytes. Bytes 0-5 are BCD time in reverse order
                             // (sec, min, hour, day, month, two-digit year). Bytes 6-9 are the
                             // checkpoint card, and bytes 10-12 are the user, event and state
                             // codes. Bytes 13-15 are a BCD number read as "HHHH.HH". For example,
                             // 12 34 56 gives 1234.56.
-                            for (int i = 0; i < recordCount; i = i + 16)
+                            for (int i = 0; i < dataLength; i = i + 16)
                             {
                                 _Records.Add(new RecordModel()
                                 {
@@ -223,10 +223,10 @@ namespace Communication
                                     showProgress(count);
                             }
                         }
-                        pkgIndex = 3;
+                        step = 3;
                     }
                 }
-                else if (pkgIndex == 3)
+                else if (step == 3)
                 {
                     // Clears leftovers before the one-byte 0x00 acknowledgment that asks the
                     // device for the next packet.
@@ -237,10 +237,10 @@ namespace Communication
                     _SerialPort.Write(bufIn, 0, 1);
                     // Packet numbers start at 0, so the last packet is total minus one. The
                     // acknowledgment is still sent for it before leaving the loop.
-                    if ((recordCountAll - 1) == pkgCount)
+                    if ((packetCount - 1) == packetNumber)
                         break;
-                    ctrl = 8;
-                    pkgIndex = 1;
+                    needed = 8;
+                    step = 1;
                     // The timeout restarts for each packet, so a long upload fails only when a
                     // single packet stalls.
                     st = DateTime.Now;                 

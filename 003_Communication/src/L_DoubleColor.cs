@@ -275,9 +275,6 @@ namespace Communication
             Data1Byte = StringToBytes(Data1);
             CrcAnswer = Crc8((byte)CrcBeginValue, Data1Byte, Data1Byte.Length);
             /*最后得到 FFFFFFFF0006A30000000014 xxxx0001A100 xx xx*/
-            StrInByte = new byte[(HeadInit + CrcBeginValue.ToString("X2") + Data1 + CrcAnswer.ToString("X2")).Length / 2];
-            // Only the second assignment is used. The array allocated on the line before is
-            // replaced.
             StrInByte = StringToBytes(HeadInit + CrcBeginValue.ToString("X2") + Data1 + CrcAnswer.ToString("X2"));//报文区
             try
             {
@@ -334,7 +331,6 @@ namespace Communication
                 Data1Byte = StringToBytes(Data1);
                 CrcAnswer = Crc8((byte)CrcBeginValue, Data1Byte, Data1Byte.Length);
 
-                StrInByte = new byte[(HeadInit + CrcBeginValue.ToString("X2") + Data1 + CrcAnswer.ToString("X2")).Length / 2];
                 StrInByte = StringToBytes(HeadInit + CrcBeginValue.ToString("X2") + Data1 + CrcAnswer.ToString("X2"));
 
                 try
@@ -411,7 +407,6 @@ namespace Communication
             Data1Byte = StringToBytes(Data1);
             CrcAnswer = Crc8((byte)CrcBeginValue, Data1Byte, Data1Byte.Length);
 
-            StrInByte = new byte[(HeadInit + CrcBeginValue.ToString("X2") + Data1 + CrcAnswer.ToString("X2")).Length / 2];
             StrInByte = StringToBytes(HeadInit + CrcBeginValue.ToString("X2") + Data1 + CrcAnswer.ToString("X2"));
 
             try
@@ -670,9 +665,7 @@ namespace Communication
 
             _SerialPort.Close();
 
-            ret = true;
-
-            return ret;
+            return true;
         }
 
         /// <summary>
@@ -866,9 +859,7 @@ namespace Communication
 
             _SerialPort.Close();
 
-            ret = true;
-
-            return ret;
+            return true;
         }
 
         /// <summary>

@@ -627,8 +627,7 @@ namespace Communication
             ReadBytes(_bytesgo.Length);
             Thread.Sleep(200);
             _SerialPort.Close();
-            _blFlag = true;
-            return _blFlag;
+            return true;
             #endregion
         }
         /// <summary>
@@ -802,8 +801,7 @@ namespace Communication
             ReadBytes(_bytesgo.Length);
             Thread.Sleep(200);
             _SerialPort.Close();
-            _blFlag = true;
-            return _blFlag;
+            return true;
             #endregion
         }
 

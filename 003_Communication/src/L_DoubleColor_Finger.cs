@@ -692,8 +692,7 @@ namespace Communication
             }
             System.Threading.Thread.Sleep(200);		//延时200毫秒 复位
             this._SerialPort.Close();
-            ReadOk = true;
-            return ReadOk;
+            return true;
         }
 
         public override bool Upload_DeviceNumber()
@@ -831,9 +830,7 @@ namespace Communication
             // The IP is read here as decimal octets, unlike the hex fields around it.
             string DevIpString = this._bytesGet[16].ToString() + "." + this._bytesGet[17].ToString() + "." + this._bytesGet[18].ToString() + "." + this._bytesGet[19].ToString();
             int DevPort = System.Convert.ToInt32((this._bytesGet[20].ToString("X2") + this._bytesGet[21].ToString("X2")), 16);
-            DevPort.ToString();
             int DevUpTimeInterval = System.Convert.ToInt32((this._bytesGet[22].ToString("X2") + this._bytesGet[23].ToString("X2")), 16);
-            DevUpTimeInterval.ToString();
 
             //准备指令（复位指令）
             MsgNo += 1;
@@ -857,8 +854,7 @@ namespace Communication
             }
             System.Threading.Thread.Sleep(200);
             this._SerialPort.Close();
-            ReadOk = true;
-            return ReadOk;
+            return true;
         }
 
         public override bool CorrectionTime(DateTime CorrectionTime)
