@@ -1,4 +1,4 @@
-// Stand-in for the Access (Jet) engine: turns the Access SQL that 001_AccessDAL writes into SQLite SQL
+// Stand-in for the Access (Jet) engine: turns the Access SQL that AccessDAL writes into SQLite SQL
 // and adds the Jet functions SQLite lacks. Date columns hold Gregorian "yyyy-MM-dd HH:mm:ss" text.
 // Date text in SQL is read in the current culture (Buddhist era under th-TH), as Jet reads it with the
 // regional settings, by JDATE wherever it meets a date column; #...# literals are Gregorian.
