@@ -105,7 +105,6 @@ namespace Communication
             }
 
             //不能将_DeviceNumber转数值型，会丢数据
-            _DeviceNumber = tmpDNumber.Substring(Math.Max(0, tmpDNumber.Length - 12));
             // The value that stays in _DeviceNumber is the last 8 characters of tmpDNumber. It is
             // kept as text so leading zeros survive.
             _DeviceNumber = tmpDNumber.Substring(tmpDNumber.Length - 8);
@@ -212,7 +211,6 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error21 + " " + _DeviceNumber;
                 return false;
             }
-            _DeviceNumber = tmpDNumber.Substring(Math.Max(0, tmpDNumber.Length - 12));
             _DeviceNumber = tmpDNumber.Substring(tmpDNumber.Length - 8);
             hidService.open();
             // The number and card type reported by the device replace the value taken from the

@@ -107,7 +107,6 @@ namespace Communication
                 return false;
             }
 
-            _DeviceNumber = _ErrorCheck.Substring(Math.Max(0, _ErrorCheck.Length - 12));
             // Only the last 8 characters of the code are kept. get_device below then overwrites
             // the device number again.
             _DeviceNumber = _ErrorCheck.Substring(_ErrorCheck.Length - 8);
@@ -196,7 +195,6 @@ namespace Communication
                 return false;
             }
 
-            _DeviceNumber = _ErrorCheck.Substring(Math.Max(0, _ErrorCheck.Length - 12));
             _DeviceNumber = _ErrorCheck.Substring(_ErrorCheck.Length - 8);
 
             hid.open();

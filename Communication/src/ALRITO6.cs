@@ -79,7 +79,6 @@ namespace Communication
                 this._ErrorMsg = this.ErrorMessage.Error21 + " " + this._DeviceNumber;
                 return false;
             }
-            this._DeviceNumber = tempnumber.Substring(Math.Max(0, tempnumber.Length - 12));
             // Only the last 8 characters of the tail are kept as the device number. A tail shorter
             // than 8 characters makes Substring throw.
             this._DeviceNumber = tempnumber.Substring(tempnumber.Length - 8);
@@ -174,7 +173,6 @@ namespace Communication
                 this._ErrorMsg = this.ErrorMessage.Error21 + " " + this._DeviceNumber;
                 return false;
             }
-            this._DeviceNumber = tempnumber.Substring(Math.Max(0, tempnumber.Length - 12));
             this._DeviceNumber = tempnumber.Substring(tempnumber.Length - 8);
 
             server.open();

@@ -82,9 +82,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error21 + " " + _DeviceNumber;
                 return false;
             }
-            _DeviceNumber = _DeviceNumberOne.Substring(Math.Max(0, _DeviceNumberOne.Length - 12));
-            // Only this second assignment has effect, keeping the last 8 characters after the "D"
-            // marker. get_device below may overwrite it again.
+            // The last 8 characters after the "D" marker are kept. get_device below may
+            // overwrite them again.
             _DeviceNumber = _DeviceNumberOne.Substring(_DeviceNumberOne.Length - 8);
             hidService.open();
             hidService.get_device(ref _DeviceNumber, ref deviceInfo, ref cardType);
@@ -182,7 +181,6 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error21 + " " + _DeviceNumber;
                 return false;
             }
-            _DeviceNumber = _DeviceNumberOne.Substring(Math.Max(0, _DeviceNumberOne.Length - 12));
             _DeviceNumber = _DeviceNumberOne.Substring(_DeviceNumberOne.Length - 8);
             hidService.open();
             hidService.get_device(ref deviceModel);
