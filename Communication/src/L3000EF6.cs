@@ -473,7 +473,6 @@ namespace Communication
 			Data = new byte[1] { Convert.ToByte(DeviceNumber.Substring(2, 2), 16) };
 			_SerialPort.Write(Data, 0, 1);
 			Thread.Sleep(50);
-			_SerialPort.Close();
 			return true;
 			}
 			finally
