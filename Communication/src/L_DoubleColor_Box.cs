@@ -1476,7 +1476,8 @@ namespace Communication
                        + Finger4;
                 _Count++;
                 // StringToBytes needs an even-length hex string; a card or fingerprint that is not
-                // hex, or has odd length, throws here.
+                // hex, or has odd length, or a record shorter than the eight packets, ends the
+                // download with Error9 and the port closed.
                 byte[] _stringB = null;
                 try
                 {
@@ -1505,15 +1506,14 @@ namespace Communication
                     {
                         _l = 256;
                         _bytesNow = new byte[256];
-                        // Array.Copy throws if the record is shorter than i*256+256 bytes, so
-                        // every field must have the expected length for the eight-packet split to
-                        // work.
+                        // The length check above makes sure the record holds these i*256+256
+                        // bytes.
                         Array.Copy(_stringB, i * 256, _bytesNow, 0, 256);//复制数组
                     }
                     else if (i == 7)
                     {
-                        // The last packet carries the remaining 2010 - 7*256 = 218 bytes; a record
-                        // of any other length is cut off or makes the copy fail.
+                        // The last packet carries the remaining 2010 - 7*256 = 218 bytes; a longer
+                        // record is cut off.
                         _l = 218;
                         _bytesNow = new byte[218];
                         Array.Copy(_stringB, i * 256, _bytesNow, 0, 218);//复制数组
