@@ -264,6 +264,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
             // Text fields use the system's default ANSI code page, so the device must read that
             // same code page.
             byte[] companybyte = System.Text.Encoding.Default.GetBytes(CompanyName);//取单位名称
@@ -338,6 +340,12 @@ namespace Communication
             }
             _SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                throw;
+            }
         }
         /// <summary>
         /// 下发设备参数
@@ -366,6 +374,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
             byte[] companybyte = System.Text.Encoding.Default.GetBytes(CompanyName);//取单位名称
             byte[] devicebyte = System.Text.Encoding.Default.GetBytes(DeviceName);//取设备名称
             // The IP address is sent as ANSI text, not as packed octets.
@@ -434,6 +444,12 @@ namespace Communication
             }
             _SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                throw;
+            }
         }
         /// <summary>
         /// 上传机号
@@ -683,6 +699,8 @@ namespace Communication
 
             int tempTimeout = _Timeout;
             _Timeout = 6;
+            try
+            {
             //准备帧
             n = 0;
             k = 0;
@@ -1173,6 +1191,13 @@ namespace Communication
             _SerialPort.Close();
             _Timeout = tempTimeout;
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                _Timeout = tempTimeout;
+                throw;
+            }
         }
         /// <summary>
         /// 下发词库

@@ -300,6 +300,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
 
             byte[] bCompanyName = System.Text.Encoding.Default.GetBytes(CompanyName);
             byte[] bDeviceName = System.Text.Encoding.Default.GetBytes(DeviceName);
@@ -366,6 +368,12 @@ namespace Communication
             }
             this._SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                this._SerialPort.Close();
+                throw;
+            }
         }
         //下载设备信息(公司、设备名称、IP)
         public override bool Download_DeviceInfor(string DeviceNumber, string DeviceName, string CompanyName, string IP)
@@ -387,6 +395,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
 
             byte[] bCompanyName = System.Text.Encoding.Default.GetBytes(CompanyName);
             byte[] bDeviceName = System.Text.Encoding.Default.GetBytes(DeviceName);
@@ -454,6 +464,12 @@ namespace Communication
             }
             this._SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                this._SerialPort.Close();
+                throw;
+            }
         }
         //上传机号
         //A35C 0001 0000 0000
@@ -692,6 +708,8 @@ namespace Communication
             // Each packet's acknowledgement is waited on for 6 seconds, whatever the caller's
             // timeout is.
             _Timeout = 6;
+            try
+            {
 
             string ML = "";
             int index = 0;
@@ -1485,6 +1503,13 @@ namespace Communication
             this._SerialPort.Close();
             _Timeout = tempTimeout;
             return true;
+            }
+            catch
+            {
+                this._SerialPort.Close();
+                _Timeout = tempTimeout;
+                throw;
+            }
         }
         //下载字库
         public override bool Download_WordStock()

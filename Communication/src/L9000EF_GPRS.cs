@@ -269,6 +269,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
             //expalin：写设备信息
             byte[] CompanyBytes = Encoding.Default.GetBytes(CompanyName);
             byte[] DeviceBytes = Encoding.Default.GetBytes(DeviceName);
@@ -337,6 +339,12 @@ namespace Communication
             }
             _SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                throw;
+            }
         }
         //增加GPRS设备IP
         public override bool Download_DeviceInfor(string DeviceNumber, string DeviceName, string CompanyName, string IP)
@@ -359,6 +367,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
             //写设备信息
             byte[] CompanyBytes = Encoding.Default.GetBytes(CompanyName);
             byte[] DeviceBytes = Encoding.Default.GetBytes(DeviceName);
@@ -429,6 +439,12 @@ namespace Communication
             }
             _SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                throw;
+            }
         }
 
         /// <summary>
@@ -682,6 +698,8 @@ namespace Communication
             // The timeout is forced to 6 s for this slow device, and every exit path puts back the
             // caller's value.
             _Timeout = 6;  //硬件速度慢
+            try
+            {
             int iPacketCount = 0, iCurrentNumber = 0, iDataLength = 0;
             int iUsers = 0, iPlaces = 0, iEvents = 0;
             String mydata;
@@ -1158,6 +1176,13 @@ namespace Communication
             _SerialPort.Close();
             _Timeout = oldTimeout;
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                _Timeout = oldTimeout;
+                throw;
+            }
         }
 
         /// <summary>

@@ -275,6 +275,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
 
             // Encoding.Default uses the machine's ANSI code page, so the bytes the device shows
             // depend on the PC's regional settings.
@@ -350,6 +352,12 @@ namespace Communication
             }
             _SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                throw;
+            }
         }
         /// <summary>
         /// 下载序列号，公司名，设备名，IP
@@ -376,6 +384,8 @@ namespace Communication
                 _ErrorMsg = ErrorMessage.Error1;
                 return false;
             }
+            try
+            {
             
             byte[] bufCompany = Encoding.Default.GetBytes(CompanyName);
             byte[] bufDepart = Encoding.Default.GetBytes(DeviceName);
@@ -447,6 +457,12 @@ namespace Communication
             }
             _SerialPort.Close();
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                throw;
+            }
         }
         /// <summary>
         /// 上传序列号
@@ -700,6 +716,8 @@ namespace Communication
             //临时设置超时时间
             int TimeOut = _Timeout;
             _Timeout = 6;
+            try
+            {
 
             int num1 = 0;
             int pkgIndex = 0;
@@ -1291,6 +1309,13 @@ namespace Communication
             _SerialPort.Close();
             _Timeout = TimeOut;
             return true;
+            }
+            catch
+            {
+                _SerialPort.Close();
+                _Timeout = TimeOut;
+                throw;
+            }
         }
         /// <summary>
         /// 下载字库

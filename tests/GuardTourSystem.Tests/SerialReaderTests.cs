@@ -26,5 +26,16 @@ namespace GuardTourSystem.Tests
             Assert.True(comm.DeleteDeviceData(), comm.GetError());
             Assert.Equal("number 00012345\nclock 2024-05-17 09:00:00\n", File.ReadAllText(file));
         }
+
+        [Fact]
+        public void ADeviceNumberWithALetterFailsTheL9000EFDeviceInfoDownloadButLeavesThePortFreeForTheNextUpload()
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            File.WriteAllText(Environment.GetEnvironmentVariable("GUARDTOUR_SERIAL_READER"), "number 00012345\n");
+            var comm = CommFactory.GetCommonService("L9000EF", Environment.GetEnvironmentVariable("GUARDTOUR_SERIAL_PORT"), 3);
+
+            Assert.Throws<FormatException>(() => comm.Download_DeviceInfor("1234567A", "Gate 1", "Company"));
+            Assert.True(comm.Upload_Record(DateTime.Now), comm.GetError());
+        }
     }
 }
